@@ -1,0 +1,236 @@
+using PrileDor.Component.Tools;
+using PrileDor.Future.ServerRestapi;
+using PrileDor.Future.ServerRestapi.Common;
+using PrileDor.Future.ServerRestapi.Entity;
+using EvmeVo.Common;
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.Security.Cryptography;
+using System.Text;
+using System.Web;
+using System.Windows.Forms;
+namespace EvmeVo
+{ 
+    public partial class mainFrm : Form
+    {
+        /// <summary>
+        /// 提取最近平仓 仓位 收益率 入场 强平 价格
+        /// </summary>
+        /// <param name="model"></param>
+        /// <returns></returns>
+        public string future_position(ServerRestApi restapi, MartingaleModel model, DateTime beginTime)
+        {
+            // Any exception is logged and an empty string is returned. This covers a failed
+            // request, bad JSON, or a field missing from the dynamic object, and the caller sees
+            // the same result as OKEx with no holdings.
+            try
+            {
+                DateTime dtNow = DateTime.Now;
+                // Elapsed run time, shown in minutes to one decimal, so 90 seconds since beginTime
+                // prints as "1.5".
+                var timerInt = dtNow.Subtract(beginTime);
+                var strT = new StringBuilder();
+
+                strT.Clear();
+                decimal long_position = 0;
+                decimal short_position = 0;
+
+                decimal long_pnl = 0, long_liqui_price = 0;
+                decimal short_pnl = 0, short_liqui_price = 0;
+
+                // The terrace branches are separate ifs with exact, case-sensitive matches. "OKEx"
+                // and "OKEX (永续合约)" are different branches, and any other terrace returns an empty
+                // string.
+                if (model.terrace == "OKEx")
+                {
+                    var position = restapi.future_position(model.symbol, model.contract_type);
+                    if (position != "") {
+                        dynamic obj = DynamicJson.Parse(position);
+                        if (obj.result) {
+
+                            // With no holdings, OKEx returns nothing at all, not even the run
+                            // summary that the other exchanges still build.
+                            if (((object[])obj.holding).Length == 0)//无持仓
+                            {
+                                return "";
+                            }
+
+                            // Only "fixed" and "crossed" margin modes are read. Any other mode, an
+                            // empty response or a false result leaves every value at zero, but the
+                            // text is still built.
+                            if (obj.margin_mode.ToString() == "fixed")//逐仓
+                            {
+                                foreach (var item in obj.holding)
+                                {
+                                    // Only the first holding whose instrument_id equals
+                                    // contract_type is used; if none matches, the values stay
+                                    // zero.
+                                    if (item.instrument_id.ToString() == model.contract_type)
+                                    {
+                                        long_position = StrHelper.ToDecimal(item.long_avail_qty.ToString());//可平仓
+                                        short_position = StrHelper.ToDecimal(item.short_avail_qty.ToString());
+
+                                        long_pnl = StrHelper.ToDecimal(item.realised_pnl.ToString());
+                                        short_pnl = StrHelper.ToDecimal(item.realised_pnl.ToString());
+
+                                        long_liqui_price = StrHelper.ToDecimal(item.long_liqui_price.ToString());
+                                        short_liqui_price = StrHelper.ToDecimal(item.short_liqui_price.ToString());
+
+                                        break;
+                                    }
+                                }
+                            }
+                            else if (obj.margin_mode.ToString() == "crossed")//全仓
+                            {
+                                foreach (var item in obj.holding)
+                                {
+                                    if (item.instrument_id.ToString() == model.contract_type)
+                                    {
+                                        long_position = StrHelper.ToDecimal(item.long_avail_qty.ToString());//可平仓
+                                        short_position = StrHelper.ToDecimal(item.short_avail_qty.ToString());
+
+                                        long_pnl = StrHelper.ToDecimal(item.realised_pnl.ToString());
+                                        short_pnl = StrHelper.ToDecimal(item.realised_pnl.ToString());
+
+                                        // In crossed mode the price shown under the liquidation
+                                        // label is the average open cost, not a liquidation price.
+                                        long_liqui_price = StrHelper.ToDecimal(item.long_avg_cost.ToString());//开仓平均价
+                                        short_liqui_price = StrHelper.ToDecimal(item.short_avg_cost.ToString());//开仓平均价
+
+                                        break;
+                                    }
+                                }
+                            }
+
+                        }
+                    }
+                  
+                    // The long side is the default. Only type 1 selects the short side, and every
+                    // other value is treated as long.
+                    decimal void_number = long_position;
+                    decimal ratio = long_pnl;
+                    decimal liqui_price = long_liqui_price;
+                    if(model.type==1)//空
+                    {
+                        void_number = short_position;
+                        ratio = short_pnl;
+                        liqui_price = short_liqui_price;
+                    }
+
+                    String str_type = model.type == 1 ? "开空" : "开多";
+                    strT.Append("马丁运行了" + timerInt.TotalMinutes.ToString("F1") + "分钟，" + str_type + model.symbol.ToLower() + " " + this.comboBox1.Text ?? "");
+                    // sum_sell_amount is printed to four decimals, and sum_profit_total uses its
+                    // default formatting.
+                    strT.Append("平仓" + sum_sell_amount.ToString("F4") ?? "");
+                    strT.Append("盈利" + sum_profit_total ?? "");
+                    strT.Append("\r\n\r\n当前持仓" + model.symbol.ToLower() + " " + this.comboBox1.Text + " 可平仓" + void_number ?? "");
+                    strT.Append("收益率" + (ratio) + "% 强平价格" + liqui_price ?? "");
+                }
+                if (model.terrace == "BitMEX")
+                {
+                    decimal settlementPrice;
+                    settlementPrice = 0;
+                    var positionList = restapi.get_balance(model.symbol);
+                    // settlementPrice stays 0 when the list is null or empty, or when no entry
+                    // matches the symbol.
+                    if (positionList != null && positionList.Count > 0)
+                    {
+                        // Entries are matched against the lower-cased model symbol.
+                        var position = positionList.FirstOrDefault(s => s.symbol == model.symbol.ToLower());
+                        if (position != null)
+                        {
+                            settlementPrice = position.liquidationPrice;
+                        }
+                    }
+
+                    String str_type = model.type == 1 ? "开空" : "开多";
+                    strT.Append("马丁运行了" + timerInt.TotalMinutes.ToString("F1") + "分钟，" + str_type + model.symbol.ToLower() + " " + this.comboBox1.Text ?? "");
+                    strT.Append("平仓" + sum_sell_amount.ToString("F4") ?? "");
+                    strT.Append("盈利" + sum_profit_total ?? "");
+                    strT.Append("\r\n\r\n当前持仓" + model.symbol.ToLower() + " " + this.comboBox1.Text + " 强平价格" + (settlementPrice) ?? "");
+                }
+                if (model.terrace == "HuoBi")
+                {
+
+                    // These "0.0" defaults are shown when the status is not "ok" or no entry
+                    // matches.
+                    var ratio = "0.0";
+                    var liquidation = "0.0";
+                    var lever_rate = "0.0";
+                    var position = restapi.future_position_4fix(model.symbol, model.contract_type);
+                    if (position != "")
+                    {
+                        dynamic obj = DynamicJson.Parse(position);
+                        if (obj.status.ToString() == "ok")
+                        {
+                            foreach (var item in obj.data)
+                            {
+                                // The symbol is compared case-insensitively, but contract_type
+                                // must match exactly.
+                                if (item.symbol.ToString().ToUpper() == model.symbol.ToUpper() && item.contract_type.ToString() == model.contract_type)
+                                {
+                                    ratio = item.profit_rate.ToString();
+                                    liquidation = item.available.ToString();//可平仓
+                                    lever_rate = item.cost_open.ToString();//开仓价格
+                                    break;
+                                }
+                            }
+                        }
+                    }
+                    String str_type = model.type == 1 ? "开空" : "开多";
+                    strT.Append("马丁运行了" + timerInt.TotalMinutes.ToString("F1") + "分钟，" + str_type + model.symbol.ToLower() + " " + this.comboBox1.Text ?? "");
+                    strT.Append("平仓" + sum_sell_amount.ToString("F4") ?? "");
+                    strT.Append("盈利" + sum_profit_total ?? "");
+                    strT.Append("\r\n\r\n当前持仓" + model.symbol.ToLower() + " " + this.comboBox1.Text + " 可平仓" + liquidation ?? "");
+                    strT.Append("收益率" + (ratio) + "% 强平价格" + lever_rate ?? "");
+                }
+                if(model.terrace=="OKEX (永续合约)")
+                {
+                    var ratio = "0.0";
+                    var liquidation = "0.0";
+                    var lever_rate = "0.0";
+                    //合约币种
+                    var position = restapi.future_position(model.symbol, "");
+                    if (position != "")
+                    {
+                        dynamic obj = DynamicJson.Parse(position);
+                        // A response that carries a "code" field is treated as an error, so the
+                        // "0.0" defaults are kept.
+                        if (!obj.IsDefined("code"))
+                        {
+                            if (((object[])obj.holding).Length != 0)
+                            {
+
+                                // Only the first holding is read, with no check of its instrument
+                                // against the model.
+                                liquidation = obj.holding[0].avail_position.ToString();//可平仓
+                                lever_rate = obj.holding[0].settlement_price.ToString();//结算基准价
+
+                                ratio = obj.holding[0].realized_pnl.ToString(); // 已实现盈亏
+                            }
+                        }
+                    }
+                    String str_type = model.type == 1 ? "开空" : "开多";
+                    strT.Append("马丁运行了" + timerInt.TotalMinutes.ToString("F1") + "分钟，" + str_type + model.symbol.ToLower() + " " + this.comboBox1.Text ?? "");
+                    strT.Append("平仓" + sum_sell_amount.ToString("F4") ?? "");
+                    strT.Append("盈利" + sum_profit_total ?? "");
+                    strT.Append("\r\n\r\n当前持仓" + model.symbol.ToLower() + " " + this.comboBox1.Text + " 可平数量" + liquidation ?? "");
+                    strT.Append("已实现盈亏" + ratio + " 结算基准价" + lever_rate ?? "");
+
+                }
+
+                return strT.ToString();
+            }
+            catch (Exception ex)
+            {
+                log.Error("future_position:" + ex.Message);
+                return "";
+            }
+        }    
+    }
+   
+}

@@ -1,0 +1,96 @@
+using PrileDor.Component.RemoteApi;
+using PrileDor.Component.Tools;
+
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+using NLog;
+
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using PrileDor.Future.ServerRestapi.Restapi.OKEx;
+using PrileDor.Future.ServerRestapi.Entity;
+using PrileDor.Future.ServerRestapi.Encrypt;
+using RestSharp;
+
+namespace PrileDor.Future.ServerRestapi
+{
+    public partial class FutureOkerV3Restapi : IRestApi
+    {
+        private OkexFutureRestApi futuresapi = new OkexFutureRestApi("", "", "");
+        private Logger log = LogManager.GetCurrentClassLogger();
+
+        public List<future_hold_amount> future_hold_amounts(string symbol)
+        {
+            List<future_hold_amount> lst = new List<future_hold_amount>();
+
+            try
+            {
+                // A pair such as "btc_usd" is cut to its first part, since products are matched by
+                // underlying index; a leading underscore leaves the symbol unchanged.
+                if (symbol.IndexOf("_") > 0)
+                {
+                    symbol = symbol.Split('_')[0];
+                }
+                log.Info("future_hold_amounts:" + symbol);
+                List<string> lst_contracts = new List<string>();
+             
+                    string articlesJson = futuresapi.getProducts();
+                log.Info("future_hold_amounts:" + articlesJson);
+                JArray articles = JArray.Parse(articlesJson);
+                foreach (JToken product in articles)
+                {
+                    // The comparison is case-sensitive on the product side, so only the symbol is
+                    // upper-cased; a product without "underlying_index" throws and returns
+                    // whatever was gathered so far.
+                    if (product["underlying_index"].ToString() == symbol.ToUpper())
+                    {
+                        future_hold_amount lholdamount = new future_hold_amount();
+                        // Both fields hold the instrument id, because positions are later looked
+                        // up by it.
+                        lholdamount.contract_type = product["instrument_id"].ToString();
+                        lholdamount.contract_name = product["instrument_id"].ToString();
+                        lst.Add(lholdamount);
+                    }
+                }
+                
+               
+               
+                return lst;
+            }
+            catch (Exception ex)
+            {
+                log.Error("future_hold_amount:" + ex.Message.ToString());
+                return lst;
+            }
+
+        }
+
+        public string future_position(string symbol, string contract_type)
+        {
+            try
+            {
+                   return futuresapi.getPosition(contract_type);
+            }
+            catch (Exception ex)
+            {
+                log.Debug("future_position:" + ex.Message);
+                // On any failure the caller gets an empty string, not null, and the error is
+                // logged only at debug level.
+                return "";
+            }
+
+        }
+
+       
+        public long ConvertDateTimeLong(System.DateTime time)  //DateTime时间格式转换为Unix时间戳格式  
+        {
+            // The epoch is converted from local to UTC offset, so the result treats the input as
+            // local time; passing a UTC DateTime shifts the result by the machine's UTC offset.
+            System.DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));  //  出1970-01-01 08:00:00 是东八区时间，也就是北京时间  
+            long t = (long)(time - startTime).TotalMilliseconds;   //相差毫秒数  
+            return t;
+        }
+    }
+}
