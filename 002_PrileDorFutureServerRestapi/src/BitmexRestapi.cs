@@ -20,10 +20,9 @@ namespace PrileDor.Future.ServerRestapi
         private BitMexRestApi bitmex = new BitMexRestApi("", "", "");
 
         /// <summary>
-        /// The wrapper takes the secret first and the key second, so the arguments are swapped on
-        /// purpose when building it.
+        /// Same order as IRestApi.SetKey and the wrapper: the secret first, the key second.
         /// </summary>
-        public void SetKey(string api_key, string sec_key, string extend1 = "")
+        public void SetKey(string sec_key, string api_key, string extend1 = "")
         {
             bitmex = new BitMexRestApi(sec_key, api_key, extend1);
         }

@@ -10,12 +10,12 @@ namespace PrileDor.Future.ServerRestapi
         /// the caller.
         /// </summary>
         private NLog.Logger log = NLog.LogManager.GetCurrentClassLogger();
-        private Restapi.OKEx.FutureRestApiV1 getRequest = new Restapi.OKEx.FutureRestApiV1("https://www.okex.com");
+        private Restapi.OKEx.FutureRestApiV1 getRequest = new Restapi.OKEx.FutureRestApiV1(Restapi.OKEx.OkexFutureRestApi.apiUrl);
         /// <summary>
         /// Posting client for position queries, built with the base URL and two empty string
         /// arguments.
         /// </summary>
-        private Restapi.OKEx.FutureRestApiV1 postRequest = new Restapi.OKEx.FutureRestApiV1("https://www.okex.com", "", "");
+        private Restapi.OKEx.FutureRestApiV1 postRequest = new Restapi.OKEx.FutureRestApiV1(Restapi.OKEx.OkexFutureRestApi.apiUrl, "", "");
 
         public FutureOKexRestapi()
         {

@@ -9,7 +9,7 @@ namespace PrileDor.Future.ServerRestapi
         {
             // Argument order differs from SetKey: api_key comes before sec_key.
             this.postRequest = new PrileDor.Future.ServerRestapi.Restapi.OKEx.FutureRestApiV1(
-                "https://www.okex.com",
+                Restapi.OKEx.OkexFutureRestApi.apiUrl,
                 api_key,
                 sec_key
                 );

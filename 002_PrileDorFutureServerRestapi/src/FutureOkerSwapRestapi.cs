@@ -195,7 +195,7 @@ namespace PrileDor.Future.ServerRestapi
             CancelOrderModel model = new CancelOrderModel();
             try
             {
-                string res = swap_restapi.cancel(orderid, symbol);
+                string res = swap_restapi.cancel(symbol, orderid);
                 log.Info("撤销订单 swap:" + res.ToString());
                 dynamic json = DynamicJson.Parse(res);
                 // Both conditions are required: a true result that still carries an error_code
@@ -326,17 +326,17 @@ namespace PrileDor.Future.ServerRestapi
 
                 JArray jarr = Newtonsoft.Json.Linq.JArray.Parse(res);
 
-                var _list = new List<KlinData>();
+                var _list = new List<SimpleCandle>();
                 foreach (JToken j in jarr)
                 {
                     // Candle times are parsed and shifted by eight hours. Index 5 fills both vol
                     // and amount, so the two fields always hold the same value.
-                    _list.Add(new KlinData() { timeStamp = Convert.ToDateTime(j[0].ToString()).AddHours(8), open = j[1].ToString().ToDecimal(), high = j[2].ToString().ToDecimal(), low = j[3].ToString().ToDecimal(), close = j[4].ToString().ToDecimal(), vol = j[5].ToString().ToDecimal(), amount = j[5].ToString().ToDecimal() });
+                    _list.Add(new SimpleCandle() { timeStamp = Convert.ToDateTime(j[0].ToString()).AddHours(8), open = j[1].ToString().ToDecimal(), high = j[2].ToString().ToDecimal(), low = j[3].ToString().ToDecimal(), close = j[4].ToString().ToDecimal(), vol = j[5].ToString().ToDecimal(), amount = j[5].ToString().ToDecimal() });
                 }
                 // Sorting by time makes the result oldest first whatever order the exchange
                 // returns.
                 _list = _list.OrderBy(s => s.timeStamp).ToList();
-                foreach (KlinData lk in _list)
+                foreach (SimpleCandle lk in _list)
                 {
                     // The id is milliseconds since the epoch as computed by ConvertDateTimeLong,
                     // taken from the already shifted timestamp.
@@ -406,6 +406,43 @@ namespace PrileDor.Future.ServerRestapi
             // Returns the raw exchange reply unparsed, with no error handling; callers must check
             // it for an error object themselves.
             return swap_restapi.getPosition(symbol);
+        }
+
+        /// <summary>
+        /// One v3 endpoint serves both margin modes, so this is the same reply as future_position.
+        /// </summary>
+        public string future_position_4fix(string symbol, string contract_type)
+        {
+            return future_position(symbol, contract_type);
+        }
+
+        /// <summary>
+        /// 永续合约列表: the instruments whose underlying index is the symbol's currency
+        /// </summary>
+        public List<future_hold_amount> future_hold_amounts(string symbol)
+        {
+            List<future_hold_amount> lst = new List<future_hold_amount>();
+            try
+            {
+                if (symbol.IndexOf("_") > 0)
+                {
+                    symbol = symbol.Split('_')[0];
+                }
+                JArray products = JArray.Parse(swap_restapi.getProducts());
+                foreach (JToken product in products)
+                {
+                    if (product["underlying_index"].ToString() == symbol.ToUpper())
+                    {
+                        lst.Add(new future_hold_amount() { contract_type = product["instrument_id"].ToString(), contract_name = product["instrument_id"].ToString() });
+                    }
+                }
+                return lst;
+            }
+            catch (Exception ex)
+            {
+                log.Error("swap_hold_amount:" + ex.Message);
+                return lst;
+            }
         }
 
         public long ConvertDateTimeLong(DateTime time)

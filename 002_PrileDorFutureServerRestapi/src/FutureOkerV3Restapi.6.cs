@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using PrileDor.Future.Common;
 using Newtonsoft.Json;
 using PrileDor.Component.Tools;
 using PrileDor.Future.ServerRestapi.Common;
 using System.Reflection;
-using PrileDor.Future.Server.Enum;
 using System.Web;
 using PrileDor.Future.ServerRestapi.Entity;
-using PrileDor.Future.ServerRestapi.Entity.Websocket;
-using PrileDor.Future.ServerRestapi.Entity.Index;
 
 namespace PrileDor.Future.ServerRestapi
 {

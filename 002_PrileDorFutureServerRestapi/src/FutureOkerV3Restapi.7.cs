@@ -1,4 +1,3 @@
-using PrileDor.Component.RemoteApi;
 using PrileDor.Component.Tools;
 
 using Newtonsoft.Json;
@@ -11,14 +10,12 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using PrileDor.Future.ServerRestapi.Restapi.OKEx;
 using PrileDor.Future.ServerRestapi.Entity;
-using PrileDor.Future.ServerRestapi.Encrypt;
 using RestSharp;
 
 namespace PrileDor.Future.ServerRestapi
 {
     public partial class FutureOkerV3Restapi : IRestApi
     {
-        private OkexFutureRestApi futuresapi = new OkexFutureRestApi("", "", "");
         private Logger log = LogManager.GetCurrentClassLogger();
 
         public List<future_hold_amount> future_hold_amounts(string symbol)
@@ -81,6 +78,14 @@ namespace PrileDor.Future.ServerRestapi
                 return "";
             }
 
+        }
+
+        /// <summary>
+        /// One v3 endpoint serves both margin modes, so this is the same reply as future_position.
+        /// </summary>
+        public string future_position_4fix(string symbol, string contract_type)
+        {
+            return future_position(symbol, contract_type);
         }
 
        

@@ -1,15 +1,7 @@
 using PrileDor.Future.ServerRestapi.Restapi.OKEx;
-using PrileDor.Future.ServerRestapi.Restapi.OKEx.Entity;
-using PrileDor.Component.Enums;
-using PrileDor.Component.Restapi;
-using PrileDor.Future.ServerComponent.Enums;
-using PrileDor.Future.ServerComponent.Models;
-using PrileDor.Future.ServerComponent.Response;
 using NLog;
 using RestSharp;
 using RestSharp.Serialization.Json;
-using PrileDor.Future.ServerRestapi.Restapi.OKEx.Entity.Response;
-using PrileDor.Future.ServerRestapi.Restapi.OKEx.Entity.Request;
 
 namespace PrileDor.Future.ServerRestapi
 {

@@ -1,7 +1,6 @@
 using Autofac;
 using PrileDor.Component.Tools;
 using PrileDor.Future.ServerRestapi.Entity;
-using huobi;
 using Newtonsoft.Json;
 using NLog;
 using RestSharp;

@@ -1,9 +1,4 @@
-using PrileDor.Component.Tools.Log;
 using PrileDor.Future.ServerRestapi.Restapi.HuoBi;
-using PrileDor.ServerRestapi.Model;
-using PrileDor.ServerRestapi.Model.Enmu;
-using PrileDor.ServerRestapi.Model.Result;
-using PrileDor.ServerRestapi.Model.Tools;
 using Newtonsoft.Json.Linq;
 
 namespace PrileDor.Future.ServerRestapi
