@@ -17,6 +17,61 @@ namespace EvmeVo
 { 
     public partial class mainFrm : Form
     {
+        NLog.Logger log = NLog.LogManager.GetCurrentClassLogger();
+        DateTime beginTime = DateTime.Now;
+        decimal sum_sell_amount = 0;
+        decimal sum_profit_total = 0;
+
+        /// <summary>
+        /// The adapter class behind each terrace name that future_position reads.
+        /// </summary>
+        static readonly System.Collections.Generic.Dictionary<string, string> terraceApis = new System.Collections.Generic.Dictionary<string, string>
+        {
+            { "OKEx", "FutureOkerV3Restapi" },
+            { "OKEX (永续合约)", "FutureOkerSwapRestapi" },
+            { "HuoBi", "HuoBiRestapi" },
+            { "BitMEX", "BitmexRestapi" },
+        };
+
+        public mainFrm()
+        {
+            InitializeComponent();
+            this.cbTerrace.SelectedIndex = 0;
+            this.cbType.SelectedIndex = 0;
+        }
+
+        /// <summary>
+        /// Keys come from this platform's row of config/api_config.xml, as apiForm saved it.
+        /// </summary>
+        private void btnPosition_Click(object sender, EventArgs e)
+        {
+            string terrace = this.cbTerrace.Text;
+            ServerRestApi restapi = new ServerRestApi(terraceApis[terrace]);
+            string path = Environment.CurrentDirectory + "\\config\\api_config.xml";
+            if (System.IO.File.Exists(path))
+            {
+                var ds = new System.Data.DataSet();
+                ds.ReadXml(path);
+                var row = ds.Tables.Contains("list") ? ds.Tables["list"].Rows.Cast<System.Data.DataRow>().FirstOrDefault(r => r["platform"].ToString().ToUpper() == terrace.ToUpper()) : null;
+                if (row != null)
+                {
+                    restapi.SetKey(row["secretkey"].ToString(), row["apikey"].ToString(), row.Table.Columns.Contains("tradpwd") ? row["tradpwd"].ToString() : "");
+                }
+            }
+            MartingaleModel model = new MartingaleModel() { terrace = terrace, symbol = this.txtSymbol.Text, contract_type = this.comboBox1.Text, type = this.cbType.SelectedIndex };
+            this.txtPosition.Text = future_position(restapi, model, beginTime);
+        }
+
+        private void btnApi_Click(object sender, EventArgs e)
+        {
+            new apiForm().ShowDialog(this);
+        }
+
+        private void btnAddress_Click(object sender, EventArgs e)
+        {
+            new addressFrm().ShowDialog(this);
+        }
+
         /// <summary>
         /// 提取最近平仓 仓位 收益率 入场 强平 价格
         /// </summary>
@@ -139,8 +194,9 @@ namespace EvmeVo
                     // matches the symbol.
                     if (positionList != null && positionList.Count > 0)
                     {
-                        // Entries are matched against the lower-cased model symbol.
-                        var position = positionList.FirstOrDefault(s => s.symbol == model.symbol.ToLower());
+                        // get_balance upper-cases the symbols, so entries are matched against the
+                        // upper-cased model symbol.
+                        var position = positionList.FirstOrDefault(s => s.symbol == model.symbol.ToUpper());
                         if (position != null)
                         {
                             settlementPrice = position.liquidationPrice;
