@@ -8,7 +8,7 @@ using PrileDor.Future.ServerRestapi.Restapi.OKEx;
 
 namespace EvmeVo
 {
-    static class Program
+    public static class Program
     {
         /// <summary>
         /// zh or en, from App.config; picks the language of the screens' messages.

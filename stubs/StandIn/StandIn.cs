@@ -32,6 +32,11 @@ namespace StandIn
 
         public readonly List<RecordedRequest> Requests = new List<RecordedRequest>();
 
+        /// <summary>
+        /// Whether each request is also printed.
+        /// </summary>
+        public bool Print = true;
+
         public StandInServer(string prefix)
         {
             listener.Prefixes.Add(prefix);
@@ -71,8 +76,9 @@ namespace StandIn
             };
             lock (Requests)
                 Requests.Add(recorded);
-            Console.WriteLine("{0} {1} {2} {3}", recorded.Method, recorded.Url,
-                string.Join("; ", recorded.Headers.Select(h => h.Key + ": " + h.Value)), recorded.Body);
+            if (Print)
+                Console.WriteLine("{0} {1} {2} {3}", recorded.Method, recorded.Url,
+                    string.Join("; ", recorded.Headers.Select(h => h.Key + ": " + h.Value)), recorded.Body);
 
             string reply;
             int status = 200;

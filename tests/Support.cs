@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
+using EvmeVo.Common;
+using PrileDor.Future.ServerRestapi;
+using PrileDor.Future.ServerRestapi.Restapi.BitMex;
+using PrileDor.Future.ServerRestapi.Restapi.HuoBi;
+using PrileDor.Future.ServerRestapi.Restapi.OKEx;
+using StandIn;
+using Xunit;
+
+// The remote base URLs are static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Shared set-up: one StandIn for every remote host, and a working folder of its own.
+    /// </summary>
+    public static class Remote
+    {
+        public static readonly StandInServer Server;
+        public static readonly string BaseUrl;
+
+        static Remote()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            BaseUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Server = new StandInServer(BaseUrl + "/") { Print = false };
+            Server.Start();
+            WinInteractive.apiUrl = OkexFutureRestApi.apiUrl = OkexSwapRestApi.apiUrl = HuoBiFutureapi.apiUrl = BitMexRestApi.apiUrl = BaseUrl;
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "evmevo-tests-" + Guid.NewGuid().ToString("N"))).FullName;
+        }
+
+        /// <summary>
+        /// Clears earlier replies and requests; the replies are written with ' for ".
+        /// </summary>
+        public static void Replies(params string[] keysAndReplies)
+        {
+            Server.Replies.Clear();
+            lock (Server.Requests)
+                Server.Requests.Clear();
+            for (int i = 0; i < keysAndReplies.Length; i += 2)
+                Server.Replies[keysAndReplies[i]] = keysAndReplies[i + 1].Replace('\'', '"');
+        }
+
+        public static RecordedRequest Request(string pathStart)
+        {
+            lock (Server.Requests)
+                return Server.Requests.Last(r => r.Url.StartsWith(pathStart));
+        }
+
+        public static ServerRestApi Api(string className)
+        {
+            var api = new ServerRestApi(className);
+            api.SetKey("SECRET", "APIKEY", "PASS");
+            return api;
+        }
+    }
+
+    /// <summary>
+    /// Reaches the forms' private controls and handlers.
+    /// </summary>
+    public static class Ui
+    {
+        public static T Get<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        public static void Call(object form, string handler, params object[] args)
+        {
+            MethodInfo method = form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
+            method.Invoke(form, args.Length > 0 ? args : new object[] { form, EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Runs the action and closes each message box it shows; returns their texts.
+        /// </summary>
+        public static string[] ClosingMessageBoxes(Action action)
+        {
+            var texts = new System.Collections.Generic.List<string>();
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                    box.Close();
+                }
+            };
+            timer.Start();
+            try { action(); }
+            finally { timer.Stop(); }
+            return texts.ToArray();
+        }
+    }
+}
