@@ -35,6 +35,10 @@ namespace Tests
             Server = new StandInServer(BaseUrl + "/") { Print = false };
             Server.Start();
             WinInteractive.apiUrl = OkexFutureRestApi.apiUrl = OkexSwapRestApi.apiUrl = HuoBiFutureapi.apiUrl = BitMexRestApi.apiUrl = BaseUrl;
+            // The program's own settings, from its App.config (EvmeVo.exe.config).
+            var settings = System.Configuration.ConfigurationManager.OpenExeConfiguration(typeof(EvmeVo.Program).Assembly.Location).AppSettings.Settings;
+            EvmeVo.Program.lang = settings["lang"].Value;
+            EvmeVo.Program.coinAddress = settings["coinAddress"].Value;
             Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "evmevo-tests-" + Guid.NewGuid().ToString("N"))).FullName;
         }
 
@@ -81,24 +85,29 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs the action and closes each message box it shows; returns their texts.
+        /// Runs the action and closes each form of the named type that it opens; returns them.
         /// </summary>
-        public static string[] ClosingMessageBoxes(Action action)
+        public static Form[] Closing(string typeName, Action action)
         {
-            var texts = new System.Collections.Generic.List<string>();
+            var closed = new System.Collections.Generic.List<Form>();
             var timer = new Timer { Interval = 100 };
             timer.Tick += delegate
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == typeName && f.Visible).ToList())
                 {
-                    texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-                    box.Close();
+                    closed.Add(form);
+                    form.Close();
                 }
             };
             timer.Start();
             try { action(); }
             finally { timer.Stop(); }
-            return texts.ToArray();
+            return closed.ToArray();
+        }
+
+        public static string[] MessageBoxTexts(Action action)
+        {
+            return Closing("MessageBoxForm", action).Select(box => Get<string>(box, "msgbox_text")).ToArray();
         }
     }
 }

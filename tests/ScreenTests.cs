@@ -1,0 +1,103 @@
+using System.Data;
+using System.Linq;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using EvmeVo;
+using Xunit;
+using ZXing;
+
+namespace Tests
+{
+    /// <summary>
+    /// The API key screen and the robot address screen.
+    /// </summary>
+    public class ScreenTests
+    {
+        const string Terraces = "{'status':0,'objData':[{'terrace_name':'OKEx'},{'terrace_name':'OKEX (永续合约)'},{'terrace_name':'HuoBi'},{'terrace_name':'BitMEX'}]}";
+
+        static apiForm OpenApiForm()
+        {
+            var keys = new DataTable("list");
+            foreach (string column in new[] { "platform", "apikey", "secretkey", "maket", "taker", "tradpwd" })
+                keys.Columns.Add(column);
+            keys.Rows.Add("okex", "APIKEY", "SECRET", "0.1", "0.2", "PASS");
+            Directory.CreateDirectory("config");
+            keys.WriteXml(Path.Combine("config", "api_config.xml"));
+            Remote.Replies("GET /api/Public/getSupportTerrace", Terraces);
+            var form = new apiForm();
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        static void Fill(apiForm form, string platform, string apikey, string secret)
+        {
+            Ui.Get<ComboBox>(form, "ctC0000").SelectedItem = platform;
+            Ui.Get<TextBox>(form, "ctC0001").Text = apikey;
+            Ui.Get<TextBox>(form, "ctC0002").Text = secret;
+        }
+
+        [Fact]
+        public void Api_screen_lists_platforms_and_saved_rows_and_a_row_click_fills_the_fields()
+        {
+            using (var form = OpenApiForm())
+            {
+                Assert.Equal(new object[] { "OKEx", "OKEX (永续合约)", "HuoBi", "BitMEX" }, Ui.Get<ComboBox>(form, "ctC0000").Items.Cast<object>());
+                var grid = Ui.Get<DataGridView>(form, "apidbgrid");
+                Assert.Equal(1, grid.Rows.Count);
+                Ui.Call(form, "apidbgrid_CellClick", form, new DataGridViewCellEventArgs(0, 0));
+                Assert.Equal("okex", Ui.Get<ComboBox>(form, "ctC0000").Text, true);
+                Assert.Equal(new[] { "APIKEY", "SECRET", "0.1", "0.2", "PASS" }, new[] { "ctC0001", "ctC0002", "ctC0003", "ctC0004", "ctC0005" }.Select(n => Ui.Get<TextBox>(form, n).Text));
+            }
+        }
+
+        [Fact]
+        public void Api_screen_adds_a_new_platform_and_updates_one_in_other_case()
+        {
+            using (var form = OpenApiForm())
+            {
+                Fill(form, "HuoBi", "HKEY", "HSECRET");
+                Assert.Equal(new[] { "保存api文件成功!" }, Ui.MessageBoxTexts(() => Ui.Call(form, "btnConfig_Click")));
+                Fill(form, "OKEx", "NEWKEY", "NEWSECRET");
+                Ui.MessageBoxTexts(() => Ui.Call(form, "btnConfig_Click"));
+            }
+            var saved = new DataSet();
+            saved.ReadXml(Path.Combine("config", "api_config.xml"));
+            var rows = saved.Tables["list"].Rows;
+            Assert.Equal(new[] { "okex|NEWKEY|NEWSECRET", "HuoBi|HKEY|HSECRET" }, rows.Cast<DataRow>().Select(r => r["platform"] + "|" + r["apikey"] + "|" + r["secretkey"]));
+        }
+
+        [Fact]
+        public void Api_screen_names_the_empty_field_in_the_set_language()
+        {
+            using (var form = OpenApiForm())
+            {
+                Fill(form, "HuoBi", "", "HSECRET");
+                Assert.Equal(new[] { "平台Api_key不允许为空!" }, Ui.MessageBoxTexts(() => Ui.Call(form, "btnConfig_Click")));
+                Program.lang = "en";
+                try
+                {
+                    Assert.Equal(new[] { "Please enter the platform Api_key!" }, Ui.MessageBoxTexts(() => Ui.Call(form, "btnConfig_Click")));
+                }
+                finally { Program.lang = "zh"; }
+            }
+        }
+
+        [Fact]
+        public void Address_screen_shows_the_address_as_qr_code_and_copies_it()
+        {
+            Remote.Replies();
+            using (var form = new addressFrm())
+            {
+                form.Show();
+                Application.DoEvents();
+                var picture = (Bitmap)Ui.Get<PictureBox>(form, "pb2barcode").Image;
+                Assert.Equal(Program.coinAddress, new BarcodeReader().Decode(picture).Text);
+                Assert.Equal(Program.coinAddress, Ui.Get<LinkLabel>(form, "lkbarcode").Text);
+                Ui.Call(form, "lkcopy_LinkClicked", form, new LinkLabelLinkClickedEventArgs(null));
+                Assert.Equal(Program.coinAddress, Clipboard.GetText());
+            }
+        }
+    }
+}
