@@ -1,6 +1,4 @@
 using System;
-using System.Data;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -22,12 +20,7 @@ namespace Tests
         /// </summary>
         static string Position(string terrace, string symbol, string contract, int type, params string[] replies)
         {
-            var keys = new DataTable("list");
-            foreach (string column in new[] { "platform", "apikey", "secretkey", "maket", "taker", "tradpwd" })
-                keys.Columns.Add(column);
-            keys.Rows.Add("okex", "APIKEY", "SECRET", "0.1", "0.1", "PASS");
-            Directory.CreateDirectory("config");
-            keys.WriteXml(Path.Combine("config", "api_config.xml"));
+            Remote.SaveKeys("okex");
             Remote.Replies(replies);
             using (var main = new mainFrm())
             {

@@ -1,7 +1,6 @@
 using System.Data;
 using System.Linq;
 using System.Drawing;
-using System.IO;
 using System.Windows.Forms;
 using EvmeVo;
 using Xunit;
@@ -16,19 +15,11 @@ namespace Tests
     {
         const string Terraces = "{'status':0,'objData':[{'terrace_name':'OKEx'},{'terrace_name':'OKEX (永续合约)'},{'terrace_name':'HuoBi'},{'terrace_name':'BitMEX'}]}";
 
-        static apiForm OpenApiForm()
+        static apiForm OpenWithOneSavedRow()
         {
-            var keys = new DataTable("list");
-            foreach (string column in new[] { "platform", "apikey", "secretkey", "maket", "taker", "tradpwd" })
-                keys.Columns.Add(column);
-            keys.Rows.Add("okex", "APIKEY", "SECRET", "0.1", "0.2", "PASS");
-            Directory.CreateDirectory("config");
-            keys.WriteXml(Path.Combine("config", "api_config.xml"));
+            Remote.SaveKeys("okex");
             Remote.Replies("GET /api/Public/getSupportTerrace", Terraces);
-            var form = new apiForm();
-            form.Show();
-            Application.DoEvents();
-            return form;
+            return Ui.OpenApiForm();
         }
 
         static void Fill(apiForm form, string platform, string apikey, string secret)
@@ -41,7 +32,7 @@ namespace Tests
         [Fact]
         public void Api_screen_lists_platforms_and_saved_rows_and_a_row_click_fills_the_fields()
         {
-            using (var form = OpenApiForm())
+            using (var form = OpenWithOneSavedRow())
             {
                 Assert.Equal(new object[] { "OKEx", "OKEX (永续合约)", "HuoBi", "BitMEX" }, Ui.Get<ComboBox>(form, "ctC0000").Items.Cast<object>());
                 var grid = Ui.Get<DataGridView>(form, "apidbgrid");
@@ -55,23 +46,24 @@ namespace Tests
         [Fact]
         public void Api_screen_adds_a_new_platform_and_updates_one_in_other_case()
         {
-            using (var form = OpenApiForm())
+            using (var form = OpenWithOneSavedRow())
             {
                 Fill(form, "HuoBi", "HKEY", "HSECRET");
                 Assert.Equal(new[] { "保存api文件成功!" }, Ui.MessageBoxTexts(() => Ui.Call(form, "btnConfig_Click")));
                 Fill(form, "OKEx", "NEWKEY", "NEWSECRET");
                 Ui.MessageBoxTexts(() => Ui.Call(form, "btnConfig_Click"));
             }
-            var saved = new DataSet();
-            saved.ReadXml(Path.Combine("config", "api_config.xml"));
-            var rows = saved.Tables["list"].Rows;
-            Assert.Equal(new[] { "okex|NEWKEY|NEWSECRET", "HuoBi|HKEY|HSECRET" }, rows.Cast<DataRow>().Select(r => r["platform"] + "|" + r["apikey"] + "|" + r["secretkey"]));
+            using (var reopened = Ui.OpenApiForm())
+            {
+                var rows = ((DataTable)Ui.Get<DataGridView>(reopened, "apidbgrid").DataSource).Rows.Cast<DataRow>();
+                Assert.Equal(new[] { "okex|NEWKEY|NEWSECRET", "HuoBi|HKEY|HSECRET" }, rows.Select(r => r["platform"] + "|" + r["apikey"] + "|" + r["secretkey"]));
+            }
         }
 
         [Fact]
         public void Api_screen_names_the_empty_field_in_the_set_language()
         {
-            using (var form = OpenApiForm())
+            using (var form = OpenWithOneSavedRow())
             {
                 Fill(form, "HuoBi", "", "HSECRET");
                 Assert.Equal(new[] { "平台Api_key不允许为空!" }, Ui.MessageBoxTexts(() => Ui.Call(form, "btnConfig_Click")));

@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
+using EvmeVo;
 using EvmeVo.Common;
 using PrileDor.Future.ServerRestapi;
 using PrileDor.Future.ServerRestapi.Restapi.BitMex;
@@ -36,9 +37,9 @@ namespace Tests
             Server.Start();
             WinInteractive.apiUrl = OkexFutureRestApi.apiUrl = OkexSwapRestApi.apiUrl = HuoBiFutureapi.apiUrl = BitMexRestApi.apiUrl = BaseUrl;
             // The program's own settings, from its App.config (EvmeVo.exe.config).
-            var settings = System.Configuration.ConfigurationManager.OpenExeConfiguration(typeof(EvmeVo.Program).Assembly.Location).AppSettings.Settings;
-            EvmeVo.Program.lang = settings["lang"].Value;
-            EvmeVo.Program.coinAddress = settings["coinAddress"].Value;
+            var settings = System.Configuration.ConfigurationManager.OpenExeConfiguration(typeof(Program).Assembly.Location).AppSettings.Settings;
+            Program.lang = settings["lang"].Value;
+            Program.coinAddress = settings["coinAddress"].Value;
             Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "evmevo-tests-" + Guid.NewGuid().ToString("N"))).FullName;
         }
 
@@ -58,6 +59,19 @@ namespace Tests
         {
             lock (Server.Requests)
                 return Server.Requests.Last(r => r.Url.StartsWith(pathStart));
+        }
+
+        /// <summary>
+        /// Writes config/api_config.xml with one key row, in the layout apiForm saves.
+        /// </summary>
+        public static void SaveKeys(string platform)
+        {
+            var keys = new System.Data.DataTable("list");
+            foreach (string column in new[] { "platform", "apikey", "secretkey", "maket", "taker", "tradpwd" })
+                keys.Columns.Add(column);
+            keys.Rows.Add(platform, "APIKEY", "SECRET", "0.1", "0.2", "PASS");
+            Directory.CreateDirectory("config");
+            keys.WriteXml(Path.Combine("config", "api_config.xml"));
         }
 
         public static ServerRestApi Api(string className)
@@ -103,6 +117,14 @@ namespace Tests
             try { action(); }
             finally { timer.Stop(); }
             return closed.ToArray();
+        }
+
+        public static apiForm OpenApiForm()
+        {
+            var form = new apiForm();
+            form.Show();
+            Application.DoEvents();
+            return form;
         }
 
         public static string[] MessageBoxTexts(Action action)
