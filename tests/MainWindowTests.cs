@@ -80,9 +80,8 @@ namespace Tests
         {
             WinInteractive.apiUrl = OkexFutureRestApi.apiUrl = "http://unused.invalid";
             Remote.Replies("GET /api/Public/getSupportTerrace", "{'status':0,'objData':[]}");
-            Form[] opened = new Form[0];
             MethodInfo start = typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-            opened = Ui.Closing("mainFrm", () => start.Invoke(null, new object[] { new[] { Remote.BaseUrl + "/" } }));
+            Form[] opened = Ui.Closing("mainFrm", () => start.Invoke(null, new object[] { new[] { Remote.BaseUrl + "/" } }));
             Assert.Single(opened);
             Assert.Equal(new[] { Remote.BaseUrl, Remote.BaseUrl }, new[] { WinInteractive.apiUrl, OkexFutureRestApi.apiUrl });
             using (var main = new mainFrm())

@@ -6,11 +6,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using EvmeVo;
-using EvmeVo.Common;
 using PrileDor.Future.ServerRestapi;
-using PrileDor.Future.ServerRestapi.Restapi.BitMex;
-using PrileDor.Future.ServerRestapi.Restapi.HuoBi;
-using PrileDor.Future.ServerRestapi.Restapi.OKEx;
 using StandIn;
 using Xunit;
 
@@ -35,7 +31,7 @@ namespace Tests
             probe.Stop();
             Server = new StandInServer(BaseUrl + "/") { Print = false };
             Server.Start();
-            WinInteractive.apiUrl = OkexFutureRestApi.apiUrl = OkexSwapRestApi.apiUrl = HuoBiFutureapi.apiUrl = BitMexRestApi.apiUrl = BaseUrl;
+            Program.UseBaseUrl(BaseUrl);
             // The program's own settings, from its App.config (EvmeVo.exe.config).
             var settings = System.Configuration.ConfigurationManager.OpenExeConfiguration(typeof(Program).Assembly.Location).AppSettings.Settings;
             Program.lang = settings["lang"].Value;

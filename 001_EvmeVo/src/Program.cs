@@ -29,16 +29,24 @@ namespace EvmeVo
         {
             if (args.Length > 0)
             {
-                string baseUrl = args[0].TrimEnd('/');
-                WinInteractive.apiUrl = baseUrl;
-                OkexFutureRestApi.apiUrl = baseUrl;
-                OkexSwapRestApi.apiUrl = baseUrl;
-                HuoBiFutureapi.apiUrl = baseUrl;
-                BitMexRestApi.apiUrl = baseUrl;
+                UseBaseUrl(args[0]);
             }
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new mainFrm());
+        }
+
+        /// <summary>
+        /// Points the trading backend and every exchange client at one base URL.
+        /// </summary>
+        public static void UseBaseUrl(string url)
+        {
+            string baseUrl = url.TrimEnd('/');
+            WinInteractive.apiUrl = baseUrl;
+            OkexFutureRestApi.apiUrl = baseUrl;
+            OkexSwapRestApi.apiUrl = baseUrl;
+            HuoBiFutureapi.apiUrl = baseUrl;
+            BitMexRestApi.apiUrl = baseUrl;
         }
     }
 }
