@@ -74,7 +74,7 @@ namespace Tests
         [Fact]
         public void Orderinfo_finds_the_order_by_id()
         {
-            Remote.Replies("GET /api/v1/order", "[{'orderID':'a','price':1,'orderQty':1,'avgPx':1,'cumQty':0,'ordStatus':'New'},{'orderID':'b','price':4000,'orderQty':10,'avgPx':3999.5,'cumQty':4,'ordStatus':'Partially filled'}]");
+            Remote.Replies("GET /api/v1/order", "[{'orderID':'a','price':1,'orderQty':1,'avgPx':1,'cumQty':0,'ordStatus':'New'},{'orderID':'b','price':4000,'orderQty':10,'avgPx':3999.5,'cumQty':4,'ordStatus':'PartiallyFilled'}]");
             var api = Remote.Api("BitmexRestapi");
             var o = api.orderinfo("XBTUSD", "", "b");
             Assert.Equal(new[] { "4000", "10", "3999.5", "4", "1" }, new[] { o.price, o.amount, o.avg_price, o.deal_amount, o.status });

@@ -38,7 +38,7 @@ namespace Tests
             var k = Remote.Api("FutureOkerSwapRestapi").get_lineinfo("BTC-USD-SWAP", "", "1day", "2");
             Assert.Equal(new[] { 3900m, 3950m }, k.Select(c => c.open));
             Assert.Equal(60000, long.Parse(k[1].id) - long.Parse(k[0].id));
-            Assert.EndsWith("candles?granularity=43200", Remote.Request(Inst).Url);
+            Assert.EndsWith("candles?granularity=86400", Remote.Request(Inst).Url);
         }
 
         [Fact]

@@ -213,12 +213,12 @@ namespace PrileDor.Future.ServerRestapi
                         model.avg_price = StrHelper.ToString(orderJtoken["avgPx"]);
                         model.deal_amount = StrHelper.ToString(orderJtoken["cumQty"]);
                         model.create_date = "";
-                        // Spaces are stripped before matching, so "Partially filled" and
-                        // "Partiallyfilled" both map to 1; any state not listed maps to 3.
+                        // Spaces are stripped before matching; BitMEX's "PartiallyFilled" maps to 1,
+                        // and any state not listed maps to 3.
                         switch (StrHelper.ToString(orderJtoken["ordStatus"]).Replace(" ", ""))
                         {
                             case "New": model.status = "0"; break;
-                            case "Partiallyfilled": model.status = "1"; break;
+                            case "PartiallyFilled": model.status = "1"; break;
                             case "Filled": model.status = "2"; break;
                             case "Canceled": model.status = "-1"; break;
                             default: model.status = "3"; break;

@@ -283,8 +283,7 @@ namespace PrileDor.Future.ServerRestapi
         public List<KlineInfo> get_lineinfo(String symbol, String contract_type, String period, String limit)
         {
             // Periods are converted to seconds for the candle request. Anything not listed,
-            // including 15min and 4hour, silently falls back to 60 seconds. "1day" maps to 43200,
-            // which is 12 hours, not 86400.
+            // including 15min and 4hour, silently falls back to 60 seconds. "1day" maps to 86400.
             switch (period)
             {
                 case "1min":
@@ -300,7 +299,7 @@ namespace PrileDor.Future.ServerRestapi
                     period = "3600";
                     break;
                 case "1day":
-                    period = "43200";
+                    period = "86400";
                     break;
                 default:
                     period = "60";
