@@ -92,7 +92,7 @@ namespace EvmeVo
         /// element with one "list" element per row and one child element per column. The file must
         /// hold at least one "list" element.
         /// </summary>
-        private DataTable CreateXmldt(string url)
+        internal static DataTable CreateXmldt(string url)
             {
 
             if (!Directory.Exists(url + "\\config\\"))

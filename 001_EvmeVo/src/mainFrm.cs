@@ -41,21 +41,18 @@ namespace EvmeVo
         }
 
         /// <summary>
-        /// Keys come from this platform's row of config/api_config.xml, as apiForm saved it.
+        /// Keys come from this platform's row of config/api_config.xml, read as apiForm reads it.
         /// </summary>
         private void btnPosition_Click(object sender, EventArgs e)
         {
             string terrace = this.cbTerrace.Text;
             ServerRestApi restapi = new ServerRestApi(terraceApis[terrace]);
-            string path = Environment.CurrentDirectory + "\\config\\api_config.xml";
-            if (System.IO.File.Exists(path))
+            if (System.IO.File.Exists(Environment.CurrentDirectory + "\\config\\api_config.xml"))
             {
-                var ds = new System.Data.DataSet();
-                ds.ReadXml(path);
-                var row = ds.Tables.Contains("list") ? ds.Tables["list"].Rows.Cast<System.Data.DataRow>().FirstOrDefault(r => r["platform"].ToString().ToUpper() == terrace.ToUpper()) : null;
+                var row = apiForm.CreateXmldt(Environment.CurrentDirectory).Rows.Cast<System.Data.DataRow>().FirstOrDefault(r => r["platform"].ToString().ToUpper() == terrace.ToUpper());
                 if (row != null)
                 {
-                    restapi.SetKey(row["secretkey"].ToString(), row["apikey"].ToString(), row.Table.Columns.Contains("tradpwd") ? row["tradpwd"].ToString() : "");
+                    restapi.SetKey(row["secretkey"].ToString(), row["apikey"].ToString(), row["tradpwd"].ToString());
                 }
             }
             MartingaleModel model = new MartingaleModel() { terrace = terrace, symbol = this.txtSymbol.Text, contract_type = this.comboBox1.Text, type = this.cbType.SelectedIndex };
