@@ -1,4 +1,5 @@
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
@@ -74,6 +75,26 @@ namespace Tests
                 }
                 finally { Program.lang = "zh"; }
             }
+        }
+
+        [Fact]
+        public void Api_screen_says_when_the_key_file_is_unreadable_and_does_not_overwrite_it()
+        {
+            Remote.Replies("GET /api/Public/getSupportTerrace", Terraces);
+            string path = Path.Combine(Directory.CreateDirectory("config").FullName, "api_config.xml");
+            File.WriteAllText(path, "<DocumentElement><list>");
+            try
+            {
+                apiForm form = null;
+                Assert.StartsWith("读取api文件错误!", Ui.MessageBoxTexts(() => form = Ui.OpenApiForm()).Single());
+                using (form)
+                {
+                    Fill(form, "HuoBi", "HKEY", "HSECRET");
+                    Assert.Empty(Ui.MessageBoxTexts(() => Ui.Get<Button>(form, "btnConfig").PerformClick()));
+                }
+                Assert.Equal("<DocumentElement><list>", File.ReadAllText(path));
+            }
+            finally { File.Delete(path); }
         }
 
         [Fact]

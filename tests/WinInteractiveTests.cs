@@ -2,6 +2,7 @@ using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
+using System.Web;
 using EvmeVo.Common;
 using EvmeVo.Model;
 using Xunit;
@@ -29,6 +30,16 @@ namespace Tests
             foreach (string pair in new[] { "userId=7", "terraceId=2", "symbolId=3", "contractName=BTC0329", "orderType=1", "gearing=20", "contractValue=100", "numberOfTransactions=5", "language=zh-cn" })
                 Assert.Contains(pair, pairs);
             Assert.Contains("sign=" + Md5(string.Join("&", pairs.Where(p => !p.StartsWith("sign=")))), pairs);
+        }
+
+        [Fact]
+        public void LoginCheck_posts_form_characters_as_the_values_it_signs()
+        {
+            Remote.Replies("POST /api/User/loginOnVerCheck", "{'status':1,'msg':'refused'}");
+            new WinInteractive().loginCheck("trader", "a&b=c+d%e f", "1.0", "2");
+            var form = HttpUtility.ParseQueryString(Remote.Request("/api/User/loginOnVerCheck").Body);
+            Assert.Equal("a&b=c+d%e f", form["userPwd"]);
+            Assert.Equal(Md5(string.Join("&", form.AllKeys.Where(k => k != "sign").Select(k => k + "=" + form[k]))), form["sign"]);
         }
 
         [Fact]

@@ -31,7 +31,9 @@ namespace EvmeVo
             {
                 graphicRenderer.WriteToStream(qrCode.Matrix, ImageFormat.Png, ms);
 
-                System.Drawing.Image codeimg = System.Drawing.Image.FromStream(ms);
+                // A copy, because an image read from a stream needs that stream for as long as it
+                // is drawn, and this one is disposed at the end of the block.
+                System.Drawing.Image codeimg = new Bitmap(System.Drawing.Image.FromStream(ms));
                 this.pb2barcode.Image = codeimg;
             }
             this.lkbarcode.Text = Program.coinAddress;

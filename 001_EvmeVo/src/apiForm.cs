@@ -81,8 +81,18 @@ namespace EvmeVo
                     }
                 }
 
-            catch (Exception)
+            catch (Exception ex)
                 {
+                // Saving would overwrite the unread file and lose its keys, so it stays off.
+                this.btnConfig.Enabled = false;
+                if (Program.lang == "zh")
+                    {
+                    MessageBox.Show("读取api文件错误!" + ex.ToString(), "提示");
+                    }
+                else
+                    {
+                    MessageBox.Show("Read api configuration failed!" + ex.ToString(), "Warning");
+                    }
                 }
 
             this.apidbgrid.DataSource = dt;

@@ -206,12 +206,12 @@ namespace EvmeVo.Common
                     int i = 0;
                     foreach (string key in paras.Keys)
                     {
-                        // The first pair is written without a leading '&'. Values are written as
-                        // they are, without URL encoding.
+                        // The first pair is written without a leading '&'. Values are URL encoded,
+                        // so the server decodes the same values that were signed.
                         if (i > 0)
-                            builder.AppendFormat("&{0}={1}", key, paras[key]);
+                            builder.AppendFormat("&{0}={1}", key, HttpUtility.UrlEncode(paras[key]));
                         else
-                            builder.AppendFormat("{0}={1}", key, paras[key]);
+                            builder.AppendFormat("{0}={1}", key, HttpUtility.UrlEncode(paras[key]));
                         i++;
                     }
                     // ContentLength must be the UTF-8 byte count, not the character count, or
@@ -220,7 +220,8 @@ namespace EvmeVo.Common
 
                     //流操作
                     request.ContentLength = data.Length;
-                    request.GetRequestStream().Write(data, 0, data.Length);
+                    using (Stream stream = request.GetRequestStream())
+                        stream.Write(data, 0, data.Length);
                 }
                 // GetResponse throws WebException for non-success HTTP status codes, so only a
                 // successful response body reaches the caller.
