@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using PrileDor.Future.ServerRestapi.Restapi.BitMex;
 using Xunit;
 
 namespace Tests
@@ -42,6 +43,7 @@ namespace Tests
             Remote.Replies("GET /api/v1/trade/bucketed", "[{'timestamp':'2019-03-19T08:01:00.000Z','symbol':'XBTUSD','open':3950,'high':4010,'low':3940,'close':4005,'volume':80,'foreignNotional':2},{'timestamp':'2019-03-19T08:00:00.000Z','symbol':'XBTUSD','open':3900,'high':4000,'low':3800,'close':null,'volume':100,'foreignNotional':2.5}]");
             var k = Remote.Api("BitmexRestapi").get_lineinfo("XBTUSD", "", "60min", "2");
             Assert.Equal(new[] { 3900m, 3950m }, k.Select(c => c.open));
+            Assert.Equal(new[] { "1552982400000", "1552982460000" }, k.Select(c => c.id));
             Assert.Equal(0m, k[0].close);
             Assert.Contains("binSize=1h", Remote.Request("/api/v1/trade/bucketed").Url);
         }
@@ -97,7 +99,7 @@ namespace Tests
         [Fact]
         public void Balance_reports_the_first_matching_position()
         {
-            Remote.Replies("GET /api/v1/user/margin", "[{'currency':'XBt','excessMarginPcnt':1.5}]",
+            Remote.Replies("GET /api/v1/user/margin", "[{'currency':'XBt','marginBalance':1.5}]",
                 "GET /api/v1/position", "[{'symbol':'ETHUSD','realisedPnl':10,'unrealisedPnl':-5,'liquidationPrice':90.5},{'symbol':'xbtusd','realisedPnl':1200,'unrealisedPnl':300,'liquidationPrice':3200.5}]");
             var api = Remote.Api("BitmexRestapi");
             var b = api.get_balance("XBTUSD").Single();
@@ -106,6 +108,13 @@ namespace Tests
             Assert.Empty(api.get_balance("xbtusd"));
             Remote.Replies("GET /api/v1/user/margin", "[]");
             Assert.Null(api.get_balance("XBTUSD"));
+        }
+
+        [Fact]
+        public void Client_gets_trades()
+        {
+            Remote.Replies("GET /api/v1/trade", "[{'symbol':'XBTUSD','side':'Buy','size':5,'price':4000}]");
+            Assert.Equal("[{\"symbol\":\"XBTUSD\",\"side\":\"Buy\",\"size\":5,\"price\":4000}]", new BitMexRestApi("SECRET", "APIKEY", "").getTrade("XBTUSD"));
         }
 
         [Fact]

@@ -39,6 +39,8 @@ namespace Tests
             Assert.Equal(new[] { 3999.5m, 3999m }, d.bids.Select(b => b.price));
             Assert.Equal(new[] { 10m, 3m }, d.asks.Select(a => a.amount));
             Assert.Contains("size=2", Remote.Request("/api/v1/future_depth.do").Url);
+            Remote.Replies("GET /api/v1/future_depth.do", "{'asks':[[4000.5,10]],'bids':[[0.00001,7]]}");
+            Assert.Equal(0.00001m, Remote.Api("FutureOKexRestapi").depth("btc_usd", "2", "quarter").bids.Single().price);
         }
 
         [Fact]
@@ -108,13 +110,12 @@ namespace Tests
         }
 
         [Fact]
-        public void Balance_falls_back_to_crossed_format_for_every_currency()
+        public void Balance_falls_back_to_crossed_format_for_the_symbol()
         {
             Remote.Replies("POST /api/v1/future_userinfo_4fix.do", "{'result':false}",
                 "POST /api/v1/future_userinfo.do", "{'result':true,'info':{'btc':{'account_rights':2,'profit_real':0.5,'profit_unreal':0.1},'ltc':{'account_rights':3,'profit_real':0,'profit_unreal':0}}}");
             var list = Remote.Api("FutureOKexRestapi").get_balance("BTC");
-            Assert.Equal(new[] { "BTC", "LTC" }, list.Select(b => b.symbol));
-            Assert.Equal(2m, list[0].balance);
+            Assert.Equal(2m, list.Single().balance);
             Remote.Replies("POST /api/v1/future_userinfo_4fix.do", "{'error_code':20022}");
             Assert.Null(Remote.Api("FutureOKexRestapi").get_balance("BTC"));
         }

@@ -1,4 +1,5 @@
 using System.Linq;
+using PrileDor.Future.ServerRestapi.Restapi.OKEx;
 using Xunit;
 
 namespace Tests
@@ -37,8 +38,10 @@ namespace Tests
             Remote.Replies("GET " + Inst + "/candles", "[['2019-03-19T08:01:00.000Z','3950','4010','3940','4005','80','2'],['2019-03-19T08:00:00.000Z','3900','4000','3800','3950','100','2.5']]");
             var k = Remote.Api("FutureOkerSwapRestapi").get_lineinfo("BTC-USD-SWAP", "", "1day", "2");
             Assert.Equal(new[] { 3900m, 3950m }, k.Select(c => c.open));
-            Assert.Equal(60000, long.Parse(k[1].id) - long.Parse(k[0].id));
+            Assert.Equal(new[] { "1552982400000", "1552982460000" }, k.Select(c => c.id));
             Assert.EndsWith("candles?granularity=86400", Remote.Request(Inst).Url);
+            Remote.Api("FutureOkerSwapRestapi").get_lineinfo("BTC-USD-SWAP", "", "15min", "2");
+            Assert.EndsWith("candles?granularity=900", Remote.Request(Inst).Url);
         }
 
         [Fact]
@@ -61,6 +64,16 @@ namespace Tests
             Assert.Equal(new[] { "0", "66" }, new[] { ok.status, ok.data });
             Remote.Replies("POST /api/swap/v3/cancel_order/BTC-USD-SWAP/66", "{'result':'false','error_code':'35029','error_message':'Order does not exist'}");
             Assert.Equal("35029", api.cancel_order("BTC-USD-SWAP", "", "66").status);
+        }
+
+        [Fact]
+        public void Client_sends_order_filters_and_a_utc_candle_window_as_utc()
+        {
+            Remote.Replies("GET /api/swap/v3/orders/BTC-USD-SWAP?status=2&from=&to=&limit=30", "{'order_info':[]}", "GET " + Inst + "/candles", "[]");
+            var client = new OkexSwapRestApi("SECRET", "APIKEY", "PASS");
+            Assert.Equal("{\"order_info\":[]}", client.getOrders("BTC-USD-SWAP", "2", "", ""));
+            Remote.InZone("Asia/Shanghai", () => client.getCandles("BTC-USD-SWAP", "60", "", "2019-03-29T08:00:00Z"));
+            Assert.Contains("end=2019-03-29T08:00:00.000Z", Remote.Request(Inst + "/candles").Url);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using PrileDor.Future.ServerRestapi.Restapi.OKEx;
 using Xunit;
 
 namespace Tests
@@ -39,9 +40,9 @@ namespace Tests
         public void Lineinfo_sorts_candles_oldest_first()
         {
             Remote.Replies("GET " + Inst + "/candles", "[['2019-03-19T08:01:00.000Z','3950','4010','3940','4005','80','2'],['2019-03-19T08:00:00.000Z','3900','4000','3800','3950','100','2.5']]");
-            var k = Remote.Api("FutureOkerV3Restapi").get_lineinfo("btc", "BTC-USD-190329", "5min", "2");
+            var k = Remote.Api("FutureOkerV3Restapi").get_lineinfo("btc", "BTC-USD-190329", "4hour", "2");
             Assert.Equal(new[] { 3900m, 3950m }, k.Select(c => c.open));
-            Assert.EndsWith("candles?granularity=300", Remote.Request(Inst).Url);
+            Assert.EndsWith("candles?granularity=14400", Remote.Request(Inst).Url);
         }
 
         [Fact]
@@ -70,6 +71,20 @@ namespace Tests
         }
 
         [Fact]
+        public void Client_sends_order_filters_and_a_utc_candle_window_as_utc()
+        {
+            const string Orders = "/api/futures/v3/orders/BTC-USD-190329?status=2&from=&to=&limit=30";
+            Remote.Replies("GET " + Orders, "{'order_info':[]}", "GET " + Inst + "/candles", "[]");
+            var client = new OkexFutureRestApi("SECRET", "APIKEY", "PASS");
+            Assert.Equal("{\"order_info\":[]}", client.getOrders("BTC-USD-190329", "2", "", ""));
+            var request = Remote.Request(Orders);
+            string sign = Convert.ToBase64String(new HMACSHA256(Encoding.ASCII.GetBytes("SECRET")).ComputeHash(Encoding.ASCII.GetBytes(request.Headers["OK-ACCESS-TIMESTAMP"] + "GET" + Orders)));
+            Assert.Equal(sign, request.Headers["OK-ACCESS-SIGN"]);
+            Remote.InZone("Asia/Shanghai", () => client.getCandles("BTC-USD-190329", "60", "2019-03-29T08:00:00Z", ""));
+            Assert.Contains("start=2019-03-29T08:00:00.000Z", Remote.Request(Inst + "/candles").Url);
+        }
+
+        [Fact]
         public void Orderinfo_maps_the_order()
         {
             Remote.Replies("GET /api/futures/v3/orders/BTC-USD-190329/123", "{'size':'2','order_id':'123','instrument_id':'BTC-USD-190329','price':'4000','price_avg':'3999.5','contract_val':'100','leverage':'10','filled_qty':'1','fee':'-0.0001','status':'1','type':'1'}");
@@ -86,6 +101,8 @@ namespace Tests
             Remote.Replies("POST /api/futures/v3/cancel_order/BTC-USD-190329/123", "{'result':false,'error_code':'32004','error_message':'order does not exist'}");
             var refused = api.cancel_order("btc", "BTC-USD-190329", "123");
             Assert.Equal(new[] { "32004", "order does not exist" }, new[] { refused.status, refused.data });
+            Remote.Replies("POST /api/futures/v3/cancel_order/BTC-USD-190329/123", "{'result':false,'code':'32004','message':'order does not exist'}");
+            Assert.Equal("-1", api.cancel_order("btc", "BTC-USD-190329", "123").status);
         }
 
         [Fact]
@@ -94,7 +111,7 @@ namespace Tests
             Remote.Replies("GET /api/futures/v3/accounts/btc", "{'margin_mode':'fixed','total_avail_balance':'1.5','contracts':[{'instrument_id':'BTC-USD-190322','margin_for_unfilled':'0.1','realized_pnl':'0.2','unrealized_pnl':'0.3'},{'instrument_id':'BTC-USD-190329','margin_for_unfilled':'0.4','realized_pnl':'0.5','unrealized_pnl':'0.6'}]}");
             var api = Remote.Api("FutureOkerV3Restapi");
             var b = api.get_balance("btc").Single();
-            Assert.Equal(new[] { 1.5m, 0.4m, 0.5m, 0.6m }, new[] { b.balance, b.frozen, b.profit, b.unprofit });
+            Assert.Equal(new[] { 1.5m, 0.5m, 0.7m, 0.9m }, new[] { b.balance, b.frozen, b.profit, b.unprofit });
             Assert.Equal("BTC-USD-190329", b.contract_type);
             Remote.Replies("GET /api/futures/v3/accounts/btc", "{'margin_mode':'crossed','total_avail_balance':'2','margin':'0.7','realized_pnl':'0.8','unrealized_pnl':'0.9'}");
             Assert.Equal(0.7m, api.get_balance("btc").Single().frozen);

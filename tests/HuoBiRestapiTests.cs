@@ -3,6 +3,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Web;
+using PrileDor.Future.ServerRestapi.Restapi.HuoBi;
 using Xunit;
 
 namespace Tests
@@ -27,9 +28,9 @@ namespace Tests
         [Fact]
         public void Depth_lists_both_sides()
         {
-            Remote.Replies("GET /market/depth", "{'status':'ok','tick':{'bids':[[3999.5,7],[3999,2]],'asks':[[4000.5,10],[4001,3]]}}");
+            Remote.Replies("GET /market/depth", "{'status':'ok','tick':{'bids':[[3999.5,7],[0.00001,2]],'asks':[[4000.5,10],[4001,3]]}}");
             var d = Remote.Api("HuoBiRestapi").depth("btc", "", "quarter");
-            Assert.Equal(new[] { 3999.5m, 3999m }, d.bids.Select(b => b.price));
+            Assert.Equal(new[] { 3999.5m, 0.00001m }, d.bids.Select(b => b.price));
             Assert.Equal(new[] { 10m, 3m }, d.asks.Select(a => a.amount));
             Assert.EndsWith("symbol=BTC_CQ&type=step1", Remote.Request("/market/depth").Url);
         }
@@ -41,7 +42,7 @@ namespace Tests
             var k = Remote.Api("HuoBiRestapi").get_lineinfo("btc", "this_week", "1week", "2");
             Assert.Equal(new[] { "1553000000000", "1553000060000" }, k.Select(c => c.id));
             Assert.Equal(new[] { 100m, 2.5m }, new[] { k[0].vol, k[0].amount });
-            Assert.Contains("period=1mon", Remote.Request("/market/history/kline").Url);
+            Assert.Contains("symbol=BTC_CW&period=1mon", Remote.Request("/market/history/kline").Url);
         }
 
         [Fact]
@@ -58,6 +59,14 @@ namespace Tests
             Assert.Contains("\"volume\":\"2\"", body);
             Remote.Replies("POST /api/v1/contract_order", "{'status':'error','err_code':1047,'err_msg':'Insufficient margin'}");
             Assert.Equal("-1", api.trade("btc", "this_week", "1", "4000", "1", "0", "").status);
+        }
+
+        [Fact]
+        public void Client_order_by_contract_code_sends_the_code()
+        {
+            Remote.Replies("POST /api/v1/contract_order", "{'status':'ok','data':{'order_id':1}}");
+            new HuoBiFutureapi("SECRET", "APIKEY").contract_order("BTC", "", "BTC190329", "4000", "1", "buy", "open", "20", "limit");
+            Assert.Contains("\"contract_code\":\"BTC190329\"", Remote.Request("/api/v1/contract_order").Body);
         }
 
         [Fact]
@@ -88,7 +97,7 @@ namespace Tests
             Remote.Replies("POST /api/v1/contract_cancel", "{'status':'ok','data':{'errors':[],'successes':'986'}}");
             var api = Remote.Api("HuoBiRestapi");
             Assert.Equal("0", api.cancel_order("btc", "this_week", "986").status);
-            Remote.Replies("POST /api/v1/contract_cancel", "{'status':'error','data':{'errors':[{'order_id':'986','err_code':1071,'err_msg':'Repeated withdraw'},{'order_id':'987','err_code':1061,'err_msg':'Not exist'}]}}");
+            Remote.Replies("POST /api/v1/contract_cancel", "{'status':'ok','data':{'errors':[{'order_id':'986','err_code':1071,'err_msg':'Repeated withdraw'},{'order_id':'987','err_code':1061,'err_msg':'Not exist'}]}}");
             var refused = api.cancel_order("btc", "this_week", "986");
             Assert.Equal(new[] { "1071", "Repeated withdraw" }, new[] { refused.status, refused.data });
         }

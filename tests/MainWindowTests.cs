@@ -70,7 +70,7 @@ namespace Tests
         [Fact]
         public void Bitmex_shows_the_liquidation_price_of_the_symbol()
         {
-            string text = Position("BitMEX", "XBTUSD", "", 0, "GET /api/v1/user/margin", "[{'excessMarginPcnt':1.5}]",
+            string text = Position("BitMEX", "XBTUSD", "", 0, "GET /api/v1/user/margin", "[{'marginBalance':1.5}]",
                 "GET /api/v1/position", "[{'symbol':'ETHUSD','realisedPnl':10,'unrealisedPnl':-5,'liquidationPrice':90.5},{'symbol':'XBTUSD','realisedPnl':1200,'unrealisedPnl':300,'liquidationPrice':3200.5}]");
             Assert.EndsWith("当前持仓xbtusd  强平价格3200.5", text);
         }

@@ -70,6 +70,22 @@ namespace Tests
             keys.WriteXml(Path.Combine("config", "api_config.xml"));
         }
 
+        /// <summary>
+        /// Runs the action with the process's local time zone set to the named one.
+        /// </summary>
+        public static void InZone(string zone, Action action)
+        {
+            string before = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+            try { action(); }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", before);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
         public static ServerRestApi Api(string className)
         {
             var api = new ServerRestApi(className);

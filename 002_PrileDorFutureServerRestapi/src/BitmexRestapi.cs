@@ -328,9 +328,9 @@ namespace PrileDor.Future.ServerRestapi
                     return null;
                 }
 
-                // Every returned row carries the same excessMarginPcnt from the first margin
-                // entry, not a per-position balance.
-                decimal MarginCurrent = (jsonArray[0]["excessMarginPcnt"]).ToString().ToDecimal();
+                // Every returned row carries the same marginBalance from the first margin entry,
+                // not a per-position balance.
+                decimal MarginCurrent = (jsonArray[0]["marginBalance"]).ToString().ToDecimal();
 
                 string data1 = bitmex.getposition();
                 JArray pos_array = JArray.Parse(data1);
@@ -414,7 +414,7 @@ namespace PrileDor.Future.ServerRestapi
                 {
                     buckets.Add(new SimpleCandle
                     {
-                        timeStamp = Convert.ToDateTime(jo["timestamp"].ToString()).AddHours(8),//若timestamp还是返回utc，必须把时间+8小时
+                        timeStamp = ((DateTime)jo["timestamp"]).ToLocalTime(),//timestamp返回utc，转为本机时间
                         open = (StrHelper.ToString(jo["open"]) == "" ? "0" : StrHelper.ToString(jo["open"])).ToDecimal(),
                         high = (StrHelper.ToString(jo["high"]) == "" ? "0" : StrHelper.ToString(jo["high"])).ToDecimal(),
                         low = (StrHelper.ToString(jo["low"]) == "" ? "0" : StrHelper.ToString(jo["low"])).ToDecimal(),
@@ -456,9 +456,8 @@ namespace PrileDor.Future.ServerRestapi
         /// <returns></returns>
         public long ConvertDateTimeLong(System.DateTime time)
         {
-            // The epoch is taken as local midnight, not UTC, so ids are milliseconds since
-            // 1970-01-01 in the machine's zone; candle times already shifted by +8 hours come out
-            // offset by that zone as well.
+            // The epoch is taken as local midnight, not UTC, so the result is true Unix
+            // milliseconds only for a local time, such as the candle times above.
             System.DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
             long t1 = (long)(time - startTime).TotalMilliseconds;
             return t1;

@@ -30,15 +30,16 @@ namespace PrileDor.Future.ServerRestapi
                     foreach (var value in jsonBack["bids"])
                     {
                         // Each level is a two-element array, [price, amount]; going through
-                        // ToString keeps the decimal from being built from a double.
-                        bids.Add(new bidsmodel() { price = Convert.ToDecimal(((dynamic)value)[0].ToString()), amount = Convert.ToDecimal(((dynamic)value)[1].ToString()) });
+                        // ToString keeps the decimal from being built from a double, and ToDecimal
+                        // reads the exponent form that small numbers take, such as 1E-05.
+                        bids.Add(new bidsmodel() { price = value[0].ToString().ToDecimal(), amount = value[1].ToString().ToDecimal() });
                     }
                     model.bids = bids;
 
                     List<bidsmodel> asks = new List<bidsmodel>();
                     foreach (var value in jsonBack["asks"])
                     {
-                        asks.Add(new bidsmodel() { price = Convert.ToDecimal(((dynamic)value)[0].ToString()), amount = Convert.ToDecimal(((dynamic)value)[1].ToString()) });
+                        asks.Add(new bidsmodel() { price = value[0].ToString().ToDecimal(), amount = value[1].ToString().ToDecimal() });
                     }
                     model.asks = asks;
                 }

@@ -101,11 +101,12 @@ namespace PrileDor.Future.ServerRestapi
                  obj11 = JObject.Parse(respon5);
                 if ((bool)obj11["result"])
                 {
-                    // The second format ignores the symbol filter and returns every currency. It
+                    // The second format keeps only the caller's currency, as the first does. It
                     // has no frozen field, so frozen is reported as zero.
                     foreach (JToken sub in obj11["info"])
                     {
                         string name1 = ((JProperty)sub).Name.ToString();
+                        if (symbol != name1.ToUpper()) continue;
                         JToken value1 = ((JProperty)sub).Value;
                         BalanceInfo balanceMod = new BalanceInfo();
                         balanceMod.symbol = name1.ToUpper();

@@ -283,7 +283,8 @@ namespace PrileDor.Future.ServerRestapi
         public List<KlineInfo> get_lineinfo(String symbol, String contract_type, String period, String limit)
         {
             // Periods are converted to seconds for the candle request. Anything not listed,
-            // including 15min and 4hour, silently falls back to 60 seconds. "1day" maps to 86400.
+            // such as 3day, which has no granularity of its own, falls back to 60 seconds.
+            // "1day" maps to 86400.
             switch (period)
             {
                 case "1min":
@@ -295,8 +296,20 @@ namespace PrileDor.Future.ServerRestapi
                 case "5min":
                     period = "300";
                     break;
+                case "15min":
+                    period = "900";
+                    break;
+                case "30min":
+                    period = "1800";
+                    break;
                 case "60min":
                     period = "3600";
+                    break;
+                case "4hour":
+                    period = "14400";
+                    break;
+                case "1week":
+                    period = "604800";
                     break;
                 case "1day":
                     period = "86400";
@@ -328,9 +341,9 @@ namespace PrileDor.Future.ServerRestapi
                 var _list = new List<SimpleCandle>();
                 foreach (JToken j in jarr)
                 {
-                    // Candle times are parsed and shifted by eight hours. Index 5 fills both vol
-                    // and amount, so the two fields always hold the same value.
-                    _list.Add(new SimpleCandle() { timeStamp = Convert.ToDateTime(j[0].ToString()).AddHours(8), open = j[1].ToString().ToDecimal(), high = j[2].ToString().ToDecimal(), low = j[3].ToString().ToDecimal(), close = j[4].ToString().ToDecimal(), vol = j[5].ToString().ToDecimal(), amount = j[5].ToString().ToDecimal() });
+                    // Candle times are UTC and turned into local time, which ConvertDateTimeLong
+                    // expects. Index 5 is the volume in contracts, index 6 in the currency.
+                    _list.Add(new SimpleCandle() { timeStamp = ((DateTime)j[0]).ToLocalTime(), open = j[1].ToString().ToDecimal(), high = j[2].ToString().ToDecimal(), low = j[3].ToString().ToDecimal(), close = j[4].ToString().ToDecimal(), vol = j[5].ToString().ToDecimal(), amount = j[6].ToString().ToDecimal() });
                 }
                 // Sorting by time makes the result oldest first whatever order the exchange
                 // returns.
@@ -338,7 +351,7 @@ namespace PrileDor.Future.ServerRestapi
                 foreach (SimpleCandle lk in _list)
                 {
                     // The id is milliseconds since the epoch as computed by ConvertDateTimeLong,
-                    // taken from the already shifted timestamp.
+                    // taken from the local timestamp.
                     list.Add(new KlineInfo() { id = ConvertDateTimeLong(lk.timeStamp).ToString(), open = lk.open.ToString().ToDecimal(), high = lk.high.ToString().ToDecimal(), low = lk.low.ToString().ToDecimal(), close = lk.close.ToString().ToDecimal(), vol = lk.vol.ToString().ToDecimal(), amount = lk.amount.ToString().ToDecimal() });
                 }
 

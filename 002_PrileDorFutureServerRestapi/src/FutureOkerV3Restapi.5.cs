@@ -26,10 +26,9 @@ namespace PrileDor.Future.ServerRestapi
                 string orderinfo = futuresapi.cancel(contract_type, orderid);
                 log.Info("撤销订单 Futures:" + orderinfo.ToString());
                 dynamic obj = DynamicJson.Parse(orderinfo);
-                // Treated as cancelled when "result" reads true in any letter case, or when the
-                // reply carries no "error_code" at all, so a reply without either still counts as
-                // success.
-                if (obj.result.ToString().ToLower() == "true" || (!obj.IsDefined("error_code")))
+                // Treated as cancelled only when "result" reads true in any letter case; a false
+                // result is a failure whether or not the reply carries "error_code".
+                if (obj.result.ToString().ToLower() == "true")
                 {
                     // Status "0" means success, and the data field echoes the order id that was
                     // asked for.
@@ -58,8 +57,8 @@ namespace PrileDor.Future.ServerRestapi
             {
 
                 // Maps the program's period names to a candle length in seconds, e.g. "5min"
-                // becomes "300"; any unlisted name falls back to one-minute candles rather than
-                // failing.
+                // becomes "300"; any unlisted name, such as 3day, which has no granularity of its
+                // own, falls back to one-minute candles rather than failing.
                 switch (period)
                 {
                     case "1min":
@@ -71,8 +70,20 @@ namespace PrileDor.Future.ServerRestapi
                     case "5min":
                         period = "300";
                         break;
+                    case "15min":
+                        period = "900";
+                        break;
+                    case "30min":
+                        period = "1800";
+                        break;
                     case "60min":
                         period = "3600";
+                        break;
+                    case "4hour":
+                        period = "14400";
+                        break;
+                    case "1week":
+                        period = "604800";
                         break;
                     case "1day":
                         period = "86400";
@@ -100,7 +111,7 @@ namespace PrileDor.Future.ServerRestapi
                 List<KlineInfo> list = new List<KlineInfo>();
                 // Rows are ordered by their first field, compared as JSON tokens, so the list
                 // comes back oldest first when that field is a time value; each row is read
-                // positionally as open, high, low, close, volume.
+                // positionally as open, high, low, close, volume, currency volume.
                 foreach (var item in respobj.OrderBy(s => s[0]))
                 {
                     list.Add(new KlineInfo
@@ -111,7 +122,7 @@ namespace PrileDor.Future.ServerRestapi
                         low = item[3].ToString().ToDecimal(),
                         close = item[4].ToString().ToDecimal(),
                         vol = item[5].ToString().ToDecimal(),
-                        amount = item[5].ToString().ToDecimal()
+                        amount = item[6].ToString().ToDecimal()
                     });
                 }
                 return list;

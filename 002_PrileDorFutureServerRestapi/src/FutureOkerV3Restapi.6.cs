@@ -41,14 +41,14 @@ namespace PrileDor.Future.ServerRestapi
                         // empty array leaves frozen, contract_type and profits at their defaults.
                         if (res.contracts != null && ((object[])res.contracts).Length > 0)
                         {
-                            // Each pass overwrites the same fields, so with several contracts only
-                            // the last one's frozen margin, instrument and profits remain.
+                            // Frozen margin and profits add up over the contracts; the instrument is
+                            // the last one's.
                             foreach (var item in res.contracts)
                             {
-                                obj.frozen = StrHelper.ToDecimal(item.margin_for_unfilled.ToString());
+                                obj.frozen += StrHelper.ToDecimal(item.margin_for_unfilled.ToString());
                                 obj.contract_type = StrHelper.ToString(item.instrument_id.ToString());
-                                obj.profit = StrHelper.ToDecimal(item.realized_pnl.ToString());
-                                obj.unprofit = StrHelper.ToDecimal(item.unrealized_pnl.ToString());
+                                obj.profit += StrHelper.ToDecimal(item.realized_pnl.ToString());
+                                obj.unprofit += StrHelper.ToDecimal(item.unrealized_pnl.ToString());
                             }
                         }
                        

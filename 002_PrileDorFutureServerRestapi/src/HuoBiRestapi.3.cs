@@ -56,14 +56,15 @@ namespace PrileDor.Future.ServerRestapi
                     foreach (JToken jt in jo["tick"]["bids"])
                     {
                         // Each level is a [price, amount] pair; asks reuse the bidsmodel type.
-                        bids.Add(new bidsmodel { price = Convert.ToDecimal(jt[0].ToString()), amount = Convert.ToDecimal(jt[1].ToString()) });
+                        // ToDecimal reads the exponent form that small numbers take.
+                        bids.Add(new bidsmodel { price = jt[0].ToString().ToDecimal(), amount = jt[1].ToString().ToDecimal() });
                     }
                     dm.bids = bids;
                     List<bidsmodel> asks = new List<bidsmodel>();
 
                     foreach (JToken jt in jo["tick"]["asks"])
                     {
-                        asks.Add(new bidsmodel { price = Convert.ToDecimal(jt[0].ToString()), amount = Convert.ToDecimal(jt[1].ToString()) });
+                        asks.Add(new bidsmodel { price = jt[0].ToString().ToDecimal(), amount = jt[1].ToString().ToDecimal() });
                     }
                     dm.asks = asks;
                 }

@@ -29,7 +29,8 @@ namespace PrileDor.Future.ServerRestapi
                 // upper-cased symbol only.
                 dynamic json = DynamicJson.Parse(huobiapi.contract_cancel(orderid, symbol.ToUpper()));
                 log.Info("撤销订单huobiCancel_Order:"+ json.ToString());
-                if (json.status.ToString() == "ok")
+                // An "ok" reply still lists the orders it could not cancel in data.errors.
+                if (json.status.ToString() == "ok" && ((object[])json.data.errors).Length == 0)
                 {
                     cancel_ts.status = "0";
                     cancel_ts.data = orderid;
@@ -148,7 +149,8 @@ namespace PrileDor.Future.ServerRestapi
                 if (period == "1week" || period == "1year")
                     period = "1mon";
                 List<KlineInfo> klineinfo = new List<KlineInfo>();
-                string jsonstr = huobiapi.kline(pair, period, limit);
+                // The exchange takes the market name in upper case, as ticker and depth send it.
+                string jsonstr = huobiapi.kline(pair.ToUpper(), period, limit);
                 // An empty response is treated as no data and returns null, the same as an
                 // exchange error.
                 if (jsonstr == "")

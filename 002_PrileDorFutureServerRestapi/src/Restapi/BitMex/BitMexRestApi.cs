@@ -739,7 +739,7 @@ namespace PrileDor.Future.ServerRestapi.Restapi.BitMex
                 Dictionary<string, string> param = new Dictionary<string, string>();
                 param["symbol"] = symbol;//合约代码
 
-                res = Query("GET", " /trade", param);
+                res = Query("GET", "/trade", param);
             }
             catch (Exception ex)
             {
@@ -818,8 +818,9 @@ namespace PrileDor.Future.ServerRestapi.Restapi.BitMex
             }
         }
         /// <summary>
-        /// Every value becomes a JSON string, e.g. {"symbol":"XBTUSD","orderQty":"10"}. An empty
-        /// dictionary gives "{}", which is not "", so Query still sends it as a body.
+        /// Every value becomes a JSON string, escaped, and null as "", e.g.
+        /// {"symbol":"XBTUSD","orderQty":"10"}. An empty dictionary gives "{}", which is not "", so
+        /// Query still sends it as a body.
         /// </summary>
         private string BuildJSON(Dictionary<string, string> param)
         {
@@ -828,7 +829,7 @@ namespace PrileDor.Future.ServerRestapi.Restapi.BitMex
             List<string> entries = new List<string>();
 
             foreach (KeyValuePair<string, string> kv in param)
-                entries.Add(string.Format("\"{0}\":\"{1}\"", kv.Key, kv.Value));
+                entries.Add(string.Format("\"{0}\":{1}", kv.Key, Newtonsoft.Json.JsonConvert.ToString(kv.Value ?? "")));
 
             string json = "{" + String.Join(",", entries) + "}";
             return json;

@@ -494,14 +494,21 @@ namespace PrileDor.Future.ServerRestapi.Restapi.HuoBi
             try
             {
 
-                // Every field is always added, even when it is null or empty. A null value then
-                // makes httpPost throw when it builds the body. contract_code is accepted as an
-                // argument but is never sent.
+                // Every field but contract_code is always added, even when it is null or empty.
+                // A null value then makes httpPost throw when it builds the body. contract_code
+                // is sent when given, and the exchange then uses it in place of the symbol and
+                // contract type.
                 parasKey.Add("1", "symbol");
                 parasValue.Add("symbol", symbol);
 
                 parasKey.Add("2", "contract_type");
                 parasValue.Add("contract_type", contract_type);
+
+                if (!String.IsNullOrEmpty(contract_code))
+                {
+                    parasKey.Add("3", "contract_code");
+                    parasValue.Add("contract_code", contract_code);
+                }
 
                 parasKey.Add("4", "price");
                 parasValue.Add("price", price);
@@ -775,7 +782,7 @@ namespace PrileDor.Future.ServerRestapi.Restapi.HuoBi
                 "AccessKeyId="+apiKey +
                 "&SignatureMethod=HmacSHA256" +
                 "&SignatureVersion=2" +
-                "&Timestamp=" + DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss");
+                "&Timestamp=" + DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /**

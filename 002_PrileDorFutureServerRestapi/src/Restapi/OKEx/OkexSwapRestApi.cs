@@ -165,8 +165,8 @@ namespace PrileDor.Future.ServerRestapi.Restapi.OKEx
         /// <returns></returns>
         public string getCandles(string instrument_id, string granularity, string start, string end)
         {
-            // start and end are parsed with Convert.ToDateTime, which follows the current culture,
-            // then written in the same ISO form as the signing timestamp.
+            // start and end are parsed in the current culture, a time that names its zone turned
+            // into UTC, then written in the same ISO form as the signing timestamp.
             string res = "";
 
             Hashtable hs = new Hashtable();
@@ -179,14 +179,14 @@ namespace PrileDor.Future.ServerRestapi.Restapi.OKEx
                 string param = "";
                 if (!StringUtil.isEmpty(start))
                 {
-                    string strStart = ISO8601time2(Convert.ToDateTime(start)); 
+                    string strStart = ISO8601time2(DateTime.Parse(start, CultureInfo.CurrentCulture, DateTimeStyles.AdjustToUniversal)); 
                     if (!param.Equals("")) { param += "&"; }
                     param += "start=" + strStart;
                 }
 
                 if (!StringUtil.isEmpty(end))
                 {
-                    string strEnd = ISO8601time2(Convert.ToDateTime(end));
+                    string strEnd = ISO8601time2(DateTime.Parse(end, CultureInfo.CurrentCulture, DateTimeStyles.AdjustToUniversal));
                     if (!param.Equals("")) { param += "&"; }
                     param += "end=" + strEnd;
                 }
@@ -429,9 +429,8 @@ namespace PrileDor.Future.ServerRestapi.Restapi.OKEx
                 // The limit is fixed at 30. Null from or to values are left as empty values.
                 body = "status=" + status+ "&from=" + from+ "&to=" + to + "&limit=30";
 
-                // The query is not part of the URL. httpGet appends it to the signed string only
-                // when parasvalue has entries, and hv is empty here.
-                res = this.httpGet("/api/swap/v3/orders/"+ instrument_id, hs, hv, body, true);
+                // The query goes on the URL, so httpGet signs the path with it and sends it.
+                res = this.httpGet("/api/swap/v3/orders/"+ instrument_id + "?" + body, hs, hv, "", true);
             }
             catch (Exception e)
             {
