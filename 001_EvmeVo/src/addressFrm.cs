@@ -33,8 +33,11 @@ namespace EvmeVo
 
                 // A copy, because an image read from a stream needs that stream for as long as it
                 // is drawn, and this one is disposed at the end of the block.
-                System.Drawing.Image codeimg = new Bitmap(System.Drawing.Image.FromStream(ms));
-                this.pb2barcode.Image = codeimg;
+                using (System.Drawing.Image streamed = System.Drawing.Image.FromStream(ms))
+                {
+                    System.Drawing.Image codeimg = new Bitmap(streamed);
+                    this.pb2barcode.Image = codeimg;
+                }
             }
             this.lkbarcode.Text = Program.coinAddress;
             // This runs after the address text is set.
