@@ -25,9 +25,9 @@ namespace Tests
 
         static void Fill(apiForm form, string platform, string apikey, string secret)
         {
-            Ui.Get<ComboBox>(form, "ctC0000").SelectedItem = platform;
-            Ui.Get<TextBox>(form, "ctC0001").Text = apikey;
-            Ui.Get<TextBox>(form, "ctC0002").Text = secret;
+            Ui.Get<ComboBox>(form, "cbPlatform").SelectedItem = platform;
+            Ui.Get<TextBox>(form, "txtApiKey").Text = apikey;
+            Ui.Get<TextBox>(form, "txtSecretKey").Text = secret;
         }
 
         [Fact]
@@ -35,12 +35,12 @@ namespace Tests
         {
             using (var form = OpenWithOneSavedRow())
             {
-                Assert.Equal(new object[] { "OKEx", "OKEX (永续合约)", "HuoBi", "BitMEX" }, Ui.Get<ComboBox>(form, "ctC0000").Items.Cast<object>());
+                Assert.Equal(new object[] { "OKEx", "OKEX (永续合约)", "HuoBi", "BitMEX" }, Ui.Get<ComboBox>(form, "cbPlatform").Items.Cast<object>());
                 var grid = Ui.Get<DataGridView>(form, "apidbgrid");
                 Assert.Equal(1, grid.Rows.Count);
                 Ui.Call(form, "apidbgrid_CellClick", form, new DataGridViewCellEventArgs(0, 0));
-                Assert.Equal("okex", Ui.Get<ComboBox>(form, "ctC0000").Text, true);
-                Assert.Equal(new[] { "APIKEY", "SECRET", "0.1", "0.2", "PASS" }, new[] { "ctC0001", "ctC0002", "ctC0003", "ctC0004", "ctC0005" }.Select(n => Ui.Get<TextBox>(form, n).Text));
+                Assert.Equal("okex", Ui.Get<ComboBox>(form, "cbPlatform").Text, true);
+                Assert.Equal(new[] { "APIKEY", "SECRET", "0.1", "0.2", "PASS" }, new[] { "txtApiKey", "txtSecretKey", "txtMaker", "txtTaker", "txtTradePwd" }.Select(n => Ui.Get<TextBox>(form, n).Text));
             }
         }
 

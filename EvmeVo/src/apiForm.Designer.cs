@@ -16,19 +16,19 @@ namespace EvmeVo
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(apiForm));
-            this.ctC0005 = new System.Windows.Forms.TextBox();
+            this.txtTradePwd = new System.Windows.Forms.TextBox();
             this.label5 = new System.Windows.Forms.Label();
             this.btnConfig = new System.Windows.Forms.Button();
-            this.ctC0004 = new System.Windows.Forms.TextBox();
+            this.txtTaker = new System.Windows.Forms.TextBox();
             this.label4 = new System.Windows.Forms.Label();
-            this.ctC0003 = new System.Windows.Forms.TextBox();
+            this.txtMaker = new System.Windows.Forms.TextBox();
             this.label3 = new System.Windows.Forms.Label();
-            this.ctC0002 = new System.Windows.Forms.TextBox();
+            this.txtSecretKey = new System.Windows.Forms.TextBox();
             this.label2 = new System.Windows.Forms.Label();
-            this.ctC0001 = new System.Windows.Forms.TextBox();
+            this.txtApiKey = new System.Windows.Forms.TextBox();
             this.label1 = new System.Windows.Forms.Label();
             this.label32 = new System.Windows.Forms.Label();
-            this.ctC0000 = new System.Windows.Forms.ComboBox();
+            this.cbPlatform = new System.Windows.Forms.ComboBox();
             this.taker = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.maket = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.secretkey = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -43,13 +43,13 @@ namespace EvmeVo
             this.groupBox1.SuspendLayout();
             this.SuspendLayout();
             // 
-            // ctC0005
+            // txtTradePwd
             // 
-            this.ctC0005.Location = new System.Drawing.Point(140, 198);
-            this.ctC0005.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
-            this.ctC0005.Name = "ctC0005";
-            this.ctC0005.Size = new System.Drawing.Size(280, 19);
-            this.ctC0005.TabIndex = 25;
+            this.txtTradePwd.Location = new System.Drawing.Point(140, 198);
+            this.txtTradePwd.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
+            this.txtTradePwd.Name = "txtTradePwd";
+            this.txtTradePwd.Size = new System.Drawing.Size(280, 19);
+            this.txtTradePwd.TabIndex = 25;
             // 
             // label5
             // 
@@ -76,14 +76,14 @@ namespace EvmeVo
             this.btnConfig.UseVisualStyleBackColor = true;
             this.btnConfig.Click += new System.EventHandler(this.btnConfig_Click);
             // 
-            // ctC0004
+            // txtTaker
             // 
-            this.ctC0004.Location = new System.Drawing.Point(140, 274);
-            this.ctC0004.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
-            this.ctC0004.Name = "ctC0004";
-            this.ctC0004.Size = new System.Drawing.Size(131, 19);
-            this.ctC0004.TabIndex = 22;
-            this.ctC0004.Text = "0.1";
+            this.txtTaker.Location = new System.Drawing.Point(140, 274);
+            this.txtTaker.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
+            this.txtTaker.Name = "txtTaker";
+            this.txtTaker.Size = new System.Drawing.Size(131, 19);
+            this.txtTaker.TabIndex = 22;
+            this.txtTaker.Text = "0.1";
             // 
             // label4
             // 
@@ -97,14 +97,14 @@ namespace EvmeVo
             this.label4.TabIndex = 21;
             this.label4.Text = "手续费Taker(%)：";
             // 
-            // ctC0003
+            // txtMaker
             // 
-            this.ctC0003.Location = new System.Drawing.Point(140, 233);
-            this.ctC0003.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
-            this.ctC0003.Name = "ctC0003";
-            this.ctC0003.Size = new System.Drawing.Size(131, 19);
-            this.ctC0003.TabIndex = 20;
-            this.ctC0003.Text = "0.1";
+            this.txtMaker.Location = new System.Drawing.Point(140, 233);
+            this.txtMaker.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
+            this.txtMaker.Name = "txtMaker";
+            this.txtMaker.Size = new System.Drawing.Size(131, 19);
+            this.txtMaker.TabIndex = 20;
+            this.txtMaker.Text = "0.1";
             // 
             // label3
             // 
@@ -118,13 +118,13 @@ namespace EvmeVo
             this.label3.TabIndex = 19;
             this.label3.Text = "手续费Maket(%)：";
             // 
-            // ctC0002
+            // txtSecretKey
             // 
-            this.ctC0002.Location = new System.Drawing.Point(141, 162);
-            this.ctC0002.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
-            this.ctC0002.Name = "ctC0002";
-            this.ctC0002.Size = new System.Drawing.Size(280, 19);
-            this.ctC0002.TabIndex = 18;
+            this.txtSecretKey.Location = new System.Drawing.Point(141, 162);
+            this.txtSecretKey.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
+            this.txtSecretKey.Name = "txtSecretKey";
+            this.txtSecretKey.Size = new System.Drawing.Size(280, 19);
+            this.txtSecretKey.TabIndex = 18;
             // 
             // label2
             // 
@@ -138,13 +138,13 @@ namespace EvmeVo
             this.label2.TabIndex = 17;
             this.label2.Text = "Secret_key：";
             // 
-            // ctC0001
+            // txtApiKey
             // 
-            this.ctC0001.Location = new System.Drawing.Point(141, 123);
-            this.ctC0001.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
-            this.ctC0001.Name = "ctC0001";
-            this.ctC0001.Size = new System.Drawing.Size(280, 19);
-            this.ctC0001.TabIndex = 16;
+            this.txtApiKey.Location = new System.Drawing.Point(141, 123);
+            this.txtApiKey.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
+            this.txtApiKey.Name = "txtApiKey";
+            this.txtApiKey.Size = new System.Drawing.Size(280, 19);
+            this.txtApiKey.TabIndex = 16;
             // 
             // label1
             // 
@@ -170,14 +170,14 @@ namespace EvmeVo
             this.label32.TabIndex = 14;
             this.label32.Text = "交易网站：";
             // 
-            // ctC0000
+            // cbPlatform
             // 
-            this.ctC0000.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.ctC0000.FormattingEnabled = true;
-            this.ctC0000.Location = new System.Drawing.Point(141, 87);
-            this.ctC0000.Name = "ctC0000";
-            this.ctC0000.Size = new System.Drawing.Size(131, 20);
-            this.ctC0000.TabIndex = 13;
+            this.cbPlatform.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cbPlatform.FormattingEnabled = true;
+            this.cbPlatform.Location = new System.Drawing.Point(141, 87);
+            this.cbPlatform.Name = "cbPlatform";
+            this.cbPlatform.Size = new System.Drawing.Size(131, 20);
+            this.cbPlatform.TabIndex = 13;
             // 
             // taker
             // 
@@ -254,19 +254,19 @@ namespace EvmeVo
             // 
             // groupBox1
             // 
-            this.groupBox1.Controls.Add(this.ctC0005);
+            this.groupBox1.Controls.Add(this.txtTradePwd);
             this.groupBox1.Controls.Add(this.label5);
             this.groupBox1.Controls.Add(this.btnConfig);
-            this.groupBox1.Controls.Add(this.ctC0004);
+            this.groupBox1.Controls.Add(this.txtTaker);
             this.groupBox1.Controls.Add(this.label4);
-            this.groupBox1.Controls.Add(this.ctC0003);
+            this.groupBox1.Controls.Add(this.txtMaker);
             this.groupBox1.Controls.Add(this.label3);
-            this.groupBox1.Controls.Add(this.ctC0002);
+            this.groupBox1.Controls.Add(this.txtSecretKey);
             this.groupBox1.Controls.Add(this.label2);
-            this.groupBox1.Controls.Add(this.ctC0001);
+            this.groupBox1.Controls.Add(this.txtApiKey);
             this.groupBox1.Controls.Add(this.label1);
             this.groupBox1.Controls.Add(this.label32);
-            this.groupBox1.Controls.Add(this.ctC0000);
+            this.groupBox1.Controls.Add(this.cbPlatform);
             this.groupBox1.Font = new System.Drawing.Font("SimSun-ExtB", 9F, System.Drawing.FontStyle.Bold);
             this.groupBox1.ForeColor = System.Drawing.Color.MidnightBlue;
             this.groupBox1.Location = new System.Drawing.Point(226, 2);
@@ -297,19 +297,19 @@ namespace EvmeVo
             this.ResumeLayout(false);
         }
 
-        private System.Windows.Forms.TextBox ctC0005;
+        private System.Windows.Forms.TextBox txtTradePwd;
         private System.Windows.Forms.Label label5;
         private System.Windows.Forms.Button btnConfig;
-        private System.Windows.Forms.TextBox ctC0004;
+        private System.Windows.Forms.TextBox txtTaker;
         private System.Windows.Forms.Label label4;
-        private System.Windows.Forms.TextBox ctC0003;
+        private System.Windows.Forms.TextBox txtMaker;
         private System.Windows.Forms.Label label3;
-        private System.Windows.Forms.TextBox ctC0002;
+        private System.Windows.Forms.TextBox txtSecretKey;
         private System.Windows.Forms.Label label2;
-        private System.Windows.Forms.TextBox ctC0001;
+        private System.Windows.Forms.TextBox txtApiKey;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Label label32;
-        private System.Windows.Forms.ComboBox ctC0000;
+        private System.Windows.Forms.ComboBox cbPlatform;
         private System.Windows.Forms.DataGridViewTextBoxColumn taker;
         private System.Windows.Forms.DataGridViewTextBoxColumn maket;
         private System.Windows.Forms.DataGridViewTextBoxColumn secretkey;

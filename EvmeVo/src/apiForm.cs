@@ -31,18 +31,16 @@ namespace EvmeVo
                 // have terrace_name. Any other status leaves the combo box as it was.
                 if (Convert.ToInt32(json["status"]) == 0)
                     {
-                    this.ctC0000.Items.Clear();
-                    this.ctC0000.ResetText();
+                    this.cbPlatform.Items.Clear();
+                    this.cbPlatform.ResetText();
                     this.terraceHt.Clear();
                     JArray list = JArray.Parse(json["objData"].ToString());
-                    IList<JToken> results = new List<JToken>();
                     foreach (JToken item in list)
                         {
-                        JObject json1 = (JObject)item;
-                        this.ctC0000.Items.Add(json1["terrace_name"].ToString());
+                        this.cbPlatform.Items.Add(item["terrace_name"].ToString());
                         }
                     // With an empty list this throws, and the catch leaves the combo box empty.
-                    this.ctC0000.SelectedIndex = 0;
+                    this.cbPlatform.SelectedIndex = 0;
 
                     }
 
@@ -57,15 +55,14 @@ namespace EvmeVo
             {
 
             dt = new DataTable("list");
-            DataColumn myColumn = null;
             // These column names must match the grid columns' DataPropertyName, the col array in
             // CreateXmldt and the keys used in btnConfig_Click.
-            myColumn = dt.Columns.Add("platform", System.Type.GetType("System.String"));
-            myColumn = dt.Columns.Add("apikey", System.Type.GetType("System.String"));
-            myColumn = dt.Columns.Add("secretkey", System.Type.GetType("System.String"));
-            myColumn = dt.Columns.Add("maket", System.Type.GetType("System.String"));
-            myColumn = dt.Columns.Add("taker", System.Type.GetType("System.String"));
-            myColumn = dt.Columns.Add("tradpwd", System.Type.GetType("System.String"));
+            dt.Columns.Add("platform", typeof(string));
+            dt.Columns.Add("apikey", typeof(string));
+            dt.Columns.Add("secretkey", typeof(string));
+            dt.Columns.Add("maket", typeof(string));
+            dt.Columns.Add("taker", typeof(string));
+            dt.Columns.Add("tradpwd", typeof(string));
             
             try
                 {
@@ -73,7 +70,6 @@ namespace EvmeVo
                 // This is the process working directory, so the config file is looked up under the
                 // folder the program was started from.
                 urlconfig = Environment.CurrentDirectory;
-                DataTable dt2 = new DataTable();
                 if (File.Exists(urlconfig + "\\config\\api_config.xml"))
                     {
                     // If reading throws, the catch keeps the empty six-column table built above.
@@ -110,8 +106,7 @@ namespace EvmeVo
                 Directory.CreateDirectory(url + "\\config\\");
                 }
 
-            string path;
-            path = url + "\\config\\api_config.xml";
+            string path = url + "\\config\\api_config.xml";
             string[] col = { "platform", "apikey", "secretkey", "maket", "taker", "tradpwd" };
             XmlDocument doc = new XmlDocument();
             // A null resolver stops Load from fetching external DTDs or entities.
@@ -119,31 +114,31 @@ namespace EvmeVo
 
             //读取现有的表xml文件        
             doc.Load(path);
-            XmlElement el = doc.DocumentElement;
+            XmlElement root = doc.DocumentElement;
             // The first "list" element sets how many values are copied from every row. Each later
             // row needs at least that many children.
-            XmlElement el1 = (XmlElement)el.SelectSingleNode("list");
-            XmlNodeList nodeList = el1.ChildNodes;
+            XmlElement firstRow = (XmlElement)root.SelectSingleNode("list");
+            XmlNodeList firstRowValues = firstRow.ChildNodes;
             DataTable dt = new DataTable();
 
             //建表结构        
             for (int i = 0; i < col.Length; i++)
                 {
-                DataColumn mydc = new DataColumn(col[i]);
-                dt.Columns.Add(mydc);
+                DataColumn column = new DataColumn(col[i]);
+                dt.Columns.Add(column);
                 }
 
             // GetElementsByTagName searches all descendants, not just direct children of the root.
-            XmlNodeList ndl = el.GetElementsByTagName("list");
+            XmlNodeList rows = root.GetElementsByTagName("list");
             
-            for (int i = 0; i < ndl.Count; i++)
+            for (int i = 0; i < rows.Count; i++)
                 {
                 DataRow dr = dt.NewRow();
-                for (int j = 0; j < nodeList.Count; j++)
+                for (int j = 0; j < firstRowValues.Count; j++)
                     {
                     // Values are copied by position, so the order of child elements must match the
                     // col array.
-                    dr[j] = ndl[i].ChildNodes[j].InnerText;
+                    dr[j] = rows[i].ChildNodes[j].InnerText;
                     }
                 //添加行    
                 dt.Rows.Add(dr);
@@ -164,8 +159,7 @@ namespace EvmeVo
                     }
 
                 //创建XML文件    
-                string path;
-                path = url + "\\config\\api_config.xml";
+                string path = url + "\\config\\api_config.xml";
                 // Each row is written as an element named after TableName. CreateXmldt reads rows
                 // back by that name.
                 dt.WriteXml(path);
@@ -212,12 +206,12 @@ namespace EvmeVo
                 }
             // Cell indexes follow the grid column order: platform, apikey, secretkey, maket,
             // taker, tradpwd.
-            this.ctC0000.Text = apidbgrid.Rows[e.RowIndex].Cells[0].Value.ToString();
-            this.ctC0001.Text = apidbgrid.Rows[e.RowIndex].Cells[1].Value.ToString();
-            this.ctC0002.Text = apidbgrid.Rows[e.RowIndex].Cells[2].Value.ToString();
-            this.ctC0003.Text = apidbgrid.Rows[e.RowIndex].Cells[3].Value.ToString();
-            this.ctC0004.Text = apidbgrid.Rows[e.RowIndex].Cells[4].Value.ToString();
-            this.ctC0005.Text = apidbgrid.Rows[e.RowIndex].Cells[5].Value.ToString();
+            this.cbPlatform.Text = apidbgrid.Rows[e.RowIndex].Cells[0].Value.ToString();
+            this.txtApiKey.Text = apidbgrid.Rows[e.RowIndex].Cells[1].Value.ToString();
+            this.txtSecretKey.Text = apidbgrid.Rows[e.RowIndex].Cells[2].Value.ToString();
+            this.txtMaker.Text = apidbgrid.Rows[e.RowIndex].Cells[3].Value.ToString();
+            this.txtTaker.Text = apidbgrid.Rows[e.RowIndex].Cells[4].Value.ToString();
+            this.txtTradePwd.Text = apidbgrid.Rows[e.RowIndex].Cells[5].Value.ToString();
             }
         public class SymbolModel
             {
@@ -233,7 +227,7 @@ namespace EvmeVo
         /// </summary>
         private void btnConfig_Click(object sender, EventArgs e)
             {
-            if (string.IsNullOrEmpty(this.ctC0000.Text))
+            if (string.IsNullOrEmpty(this.cbPlatform.Text))
                 {
                 if (Program.lang == "zh")
                     {
@@ -246,7 +240,7 @@ namespace EvmeVo
                     }
                 return;
                 }
-            if (string.IsNullOrEmpty(this.ctC0001.Text))
+            if (string.IsNullOrEmpty(this.txtApiKey.Text))
                 {
                 if (Program.lang == "zh")
                     {
@@ -259,7 +253,7 @@ namespace EvmeVo
                     }
                     return;
                 }
-            if (string.IsNullOrEmpty(this.ctC0002.Text))
+            if (string.IsNullOrEmpty(this.txtSecretKey.Text))
                 {
                 if (Program.lang == "zh")
                     {
@@ -272,7 +266,7 @@ namespace EvmeVo
                     }
                     return;
                 }
-            if (string.IsNullOrEmpty(this.ctC0003.Text))
+            if (string.IsNullOrEmpty(this.txtMaker.Text))
                 {
                 if (Program.lang == "zh")
                     {
@@ -285,7 +279,7 @@ namespace EvmeVo
                     }
                     return;
                 }
-            if (string.IsNullOrEmpty(this.ctC0004.Text))
+            if (string.IsNullOrEmpty(this.txtTaker.Text))
                 {
                 if (Program.lang == "zh")
                     {
@@ -298,31 +292,31 @@ namespace EvmeVo
                     }
                     return;
                 }
-            bool isupd = false;
+            bool updated = false;
             for (int i = 0; i < dt.Rows.Count; i++)
                 {
                 // Matching ignores case, so "abc" updates an existing "ABC" row and keeps the
                 // stored platform name.
-                if (dt.Rows[i]["platform"].ToString().ToUpper().Equals(this.ctC0000.Text.ToUpper()))
+                if (dt.Rows[i]["platform"].ToString().ToUpper().Equals(this.cbPlatform.Text.ToUpper()))
                     {
-                    dt.Rows[i]["apikey"] = this.ctC0001.Text;
-                    dt.Rows[i]["secretkey"] = this.ctC0002.Text;
-                    dt.Rows[i]["maket"] = this.ctC0003.Text;
-                    dt.Rows[i]["taker"] = this.ctC0004.Text;
-                    dt.Rows[i]["tradpwd"] = this.ctC0005.Text;
-                    isupd = true;
+                    dt.Rows[i]["apikey"] = this.txtApiKey.Text;
+                    dt.Rows[i]["secretkey"] = this.txtSecretKey.Text;
+                    dt.Rows[i]["maket"] = this.txtMaker.Text;
+                    dt.Rows[i]["taker"] = this.txtTaker.Text;
+                    dt.Rows[i]["tradpwd"] = this.txtTradePwd.Text;
+                    updated = true;
                     break;
                     }
                 }
-            if (!isupd)
+            if (!updated)
                 {
                 DataRow row = dt.NewRow();
-                row["platform"] = this.ctC0000.Text;
-                row["apikey"] = this.ctC0001.Text;
-                row["secretkey"] = this.ctC0002.Text;
-                row["maket"] = this.ctC0003.Text;
-                row["taker"] = this.ctC0004.Text;
-                row["tradpwd"] = this.ctC0005.Text;
+                row["platform"] = this.cbPlatform.Text;
+                row["apikey"] = this.txtApiKey.Text;
+                row["secretkey"] = this.txtSecretKey.Text;
+                row["maket"] = this.txtMaker.Text;
+                row["taker"] = this.txtTaker.Text;
+                row["tradpwd"] = this.txtTradePwd.Text;
                 dt.Rows.Add(row);
                 }
             // A table loaded by CreateXmldt has no name, so the name is set here before writing.
