@@ -26,7 +26,7 @@ namespace Tests
             {
                 Ui.Get<ComboBox>(main, "cbTerrace").SelectedItem = terrace;
                 Ui.Get<TextBox>(main, "txtSymbol").Text = symbol;
-                Ui.Get<ComboBox>(main, "comboBox1").Text = contract;
+                Ui.Get<ComboBox>(main, "cbContractType").Text = contract;
                 Ui.Get<ComboBox>(main, "cbType").SelectedIndex = type;
                 Ui.Call(main, "btnPosition_Click");
                 return Ui.Get<TextBox>(main, "txtPosition").Text;

@@ -17,7 +17,7 @@ namespace EvmeVo
         {
             this.cbTerrace = new System.Windows.Forms.ComboBox();
             this.txtSymbol = new System.Windows.Forms.TextBox();
-            this.comboBox1 = new System.Windows.Forms.ComboBox();
+            this.cbContractType = new System.Windows.Forms.ComboBox();
             this.cbType = new System.Windows.Forms.ComboBox();
             this.btnPosition = new System.Windows.Forms.Button();
             this.btnApi = new System.Windows.Forms.Button();
@@ -46,17 +46,17 @@ namespace EvmeVo
             this.txtSymbol.TabIndex = 1;
             this.txtSymbol.Text = "BTC";
             // 
-            // comboBox1
+            // cbContractType
             // 
-            this.comboBox1.Items.AddRange(new object[] {
+            this.cbContractType.Items.AddRange(new object[] {
             "this_week",
             "next_week",
             "quarter"});
-            this.comboBox1.Location = new System.Drawing.Point(234, 12);
-            this.comboBox1.Name = "comboBox1";
-            this.comboBox1.Size = new System.Drawing.Size(140, 20);
-            this.comboBox1.TabIndex = 2;
-            this.comboBox1.Text = "this_week";
+            this.cbContractType.Location = new System.Drawing.Point(234, 12);
+            this.cbContractType.Name = "cbContractType";
+            this.cbContractType.Size = new System.Drawing.Size(140, 20);
+            this.cbContractType.TabIndex = 2;
+            this.cbContractType.Text = "this_week";
             // 
             // cbType
             // 
@@ -113,7 +113,7 @@ namespace EvmeVo
             this.ClientSize = new System.Drawing.Size(518, 242);
             this.Controls.Add(this.cbTerrace);
             this.Controls.Add(this.txtSymbol);
-            this.Controls.Add(this.comboBox1);
+            this.Controls.Add(this.cbContractType);
             this.Controls.Add(this.cbType);
             this.Controls.Add(this.btnPosition);
             this.Controls.Add(this.btnApi);
@@ -128,7 +128,7 @@ namespace EvmeVo
 
         private System.Windows.Forms.ComboBox cbTerrace;
         private System.Windows.Forms.TextBox txtSymbol;
-        private System.Windows.Forms.ComboBox comboBox1;
+        private System.Windows.Forms.ComboBox cbContractType;
         private System.Windows.Forms.ComboBox cbType;
         private System.Windows.Forms.Button btnPosition;
         private System.Windows.Forms.Button btnApi;

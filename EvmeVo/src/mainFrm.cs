@@ -55,7 +55,7 @@ namespace EvmeVo
                     restapi.SetKey(row["secretkey"].ToString(), row["apikey"].ToString(), row["tradpwd"].ToString());
                 }
             }
-            MartingaleModel model = new MartingaleModel() { terrace = terrace, symbol = this.txtSymbol.Text, contract_type = this.comboBox1.Text, type = this.cbType.SelectedIndex };
+            MartingaleModel model = new MartingaleModel() { terrace = terrace, symbol = this.txtSymbol.Text, contract_type = this.cbContractType.Text, type = this.cbType.SelectedIndex };
             this.txtPosition.Text = future_position(restapi, model, beginTime);
         }
 
@@ -81,13 +81,11 @@ namespace EvmeVo
             // the same result as OKEx with no holdings.
             try
             {
-                DateTime dtNow = DateTime.Now;
                 // Elapsed run time, shown in minutes to one decimal, so 90 seconds since beginTime
                 // prints as "1.5".
-                var timerInt = dtNow.Subtract(beginTime);
-                var strT = new StringBuilder();
+                var elapsed = DateTime.Now.Subtract(beginTime);
+                var summary = new StringBuilder();
 
-                strT.Clear();
                 decimal long_position = 0;
                 decimal short_position = 0;
 
@@ -163,31 +161,30 @@ namespace EvmeVo
                   
                     // The long side is the default. Only type 1 selects the short side, and every
                     // other value is treated as long.
-                    decimal void_number = long_position;
-                    decimal ratio = long_pnl;
+                    decimal avail_qty = long_position;
+                    decimal pnl = long_pnl;
                     decimal liqui_price = long_liqui_price;
                     if(model.type==1)//空
                     {
-                        void_number = short_position;
-                        ratio = short_pnl;
+                        avail_qty = short_position;
+                        pnl = short_pnl;
                         liqui_price = short_liqui_price;
                     }
 
                     String str_type = model.type == 1 ? "开空" : "开多";
-                    strT.Append("马丁运行了" + timerInt.TotalMinutes.ToString("F1") + "分钟，" + str_type + model.symbol.ToLower() + " " + this.comboBox1.Text ?? "");
+                    summary.Append("马丁运行了" + elapsed.TotalMinutes.ToString("F1") + "分钟，" + str_type + model.symbol.ToLower() + " " + this.cbContractType.Text);
                     // sum_sell_amount is printed to four decimals, and sum_profit_total uses its
                     // default formatting.
-                    strT.Append("平仓" + sum_sell_amount.ToString("F4") ?? "");
-                    strT.Append("盈利" + sum_profit_total ?? "");
-                    strT.Append("\r\n\r\n当前持仓" + model.symbol.ToLower() + " " + this.comboBox1.Text + " 可平仓" + void_number ?? "");
-                    strT.Append("收益率" + (ratio) + "% 强平价格" + liqui_price ?? "");
+                    summary.Append("平仓" + sum_sell_amount.ToString("F4"));
+                    summary.Append("盈利" + sum_profit_total);
+                    summary.Append("\r\n\r\n当前持仓" + model.symbol.ToLower() + " " + this.cbContractType.Text + " 可平仓" + avail_qty);
+                    summary.Append("收益率" + pnl + "% 强平价格" + liqui_price);
                 }
                 if (model.terrace == "BitMEX")
                 {
-                    decimal settlementPrice;
-                    settlementPrice = 0;
+                    decimal liquidationPrice = 0;
                     var positionList = restapi.get_balance(model.symbol);
-                    // settlementPrice stays 0 when the list is null or empty, or when no entry
+                    // liquidationPrice stays 0 when the list is null or empty, or when no entry
                     // matches the symbol.
                     if (positionList != null && positionList.Count > 0)
                     {
@@ -196,24 +193,24 @@ namespace EvmeVo
                         var position = positionList.FirstOrDefault(s => s.symbol == model.symbol.ToUpper());
                         if (position != null)
                         {
-                            settlementPrice = position.liquidationPrice;
+                            liquidationPrice = position.liquidationPrice;
                         }
                     }
 
                     String str_type = model.type == 1 ? "开空" : "开多";
-                    strT.Append("马丁运行了" + timerInt.TotalMinutes.ToString("F1") + "分钟，" + str_type + model.symbol.ToLower() + " " + this.comboBox1.Text ?? "");
-                    strT.Append("平仓" + sum_sell_amount.ToString("F4") ?? "");
-                    strT.Append("盈利" + sum_profit_total ?? "");
-                    strT.Append("\r\n\r\n当前持仓" + model.symbol.ToLower() + " " + this.comboBox1.Text + " 强平价格" + (settlementPrice) ?? "");
+                    summary.Append("马丁运行了" + elapsed.TotalMinutes.ToString("F1") + "分钟，" + str_type + model.symbol.ToLower() + " " + this.cbContractType.Text);
+                    summary.Append("平仓" + sum_sell_amount.ToString("F4"));
+                    summary.Append("盈利" + sum_profit_total);
+                    summary.Append("\r\n\r\n当前持仓" + model.symbol.ToLower() + " " + this.cbContractType.Text + " 强平价格" + liquidationPrice);
                 }
                 if (model.terrace == "HuoBi")
                 {
 
                     // These "0.0" defaults are shown when the status is not "ok" or no entry
                     // matches.
-                    var ratio = "0.0";
-                    var liquidation = "0.0";
-                    var lever_rate = "0.0";
+                    var profit_rate = "0.0";
+                    var available = "0.0";
+                    var cost_open = "0.0";
                     var position = restapi.future_position_4fix(model.symbol, model.contract_type);
                     if (position != "")
                     {
@@ -226,26 +223,26 @@ namespace EvmeVo
                                 // must match exactly.
                                 if (item.symbol.ToString().ToUpper() == model.symbol.ToUpper() && item.contract_type.ToString() == model.contract_type)
                                 {
-                                    ratio = item.profit_rate.ToString();
-                                    liquidation = item.available.ToString();//可平仓
-                                    lever_rate = item.cost_open.ToString();//开仓价格
+                                    profit_rate = item.profit_rate.ToString();
+                                    available = item.available.ToString();//可平仓
+                                    cost_open = item.cost_open.ToString();//开仓价格
                                     break;
                                 }
                             }
                         }
                     }
                     String str_type = model.type == 1 ? "开空" : "开多";
-                    strT.Append("马丁运行了" + timerInt.TotalMinutes.ToString("F1") + "分钟，" + str_type + model.symbol.ToLower() + " " + this.comboBox1.Text ?? "");
-                    strT.Append("平仓" + sum_sell_amount.ToString("F4") ?? "");
-                    strT.Append("盈利" + sum_profit_total ?? "");
-                    strT.Append("\r\n\r\n当前持仓" + model.symbol.ToLower() + " " + this.comboBox1.Text + " 可平仓" + liquidation ?? "");
-                    strT.Append("收益率" + (ratio) + "% 强平价格" + lever_rate ?? "");
+                    summary.Append("马丁运行了" + elapsed.TotalMinutes.ToString("F1") + "分钟，" + str_type + model.symbol.ToLower() + " " + this.cbContractType.Text);
+                    summary.Append("平仓" + sum_sell_amount.ToString("F4"));
+                    summary.Append("盈利" + sum_profit_total);
+                    summary.Append("\r\n\r\n当前持仓" + model.symbol.ToLower() + " " + this.cbContractType.Text + " 可平仓" + available);
+                    summary.Append("收益率" + profit_rate + "% 强平价格" + cost_open);
                 }
                 if(model.terrace=="OKEX (永续合约)")
                 {
-                    var ratio = "0.0";
-                    var liquidation = "0.0";
-                    var lever_rate = "0.0";
+                    var realized_pnl = "0.0";
+                    var avail_position = "0.0";
+                    var settlement_price = "0.0";
                     //合约币种
                     var position = restapi.future_position(model.symbol, "");
                     if (position != "")
@@ -260,23 +257,23 @@ namespace EvmeVo
 
                                 // Only the first holding is read, with no check of its instrument
                                 // against the model.
-                                liquidation = obj.holding[0].avail_position.ToString();//可平仓
-                                lever_rate = obj.holding[0].settlement_price.ToString();//结算基准价
+                                avail_position = obj.holding[0].avail_position.ToString();//可平仓
+                                settlement_price = obj.holding[0].settlement_price.ToString();//结算基准价
 
-                                ratio = obj.holding[0].realized_pnl.ToString(); // 已实现盈亏
+                                realized_pnl = obj.holding[0].realized_pnl.ToString(); // 已实现盈亏
                             }
                         }
                     }
                     String str_type = model.type == 1 ? "开空" : "开多";
-                    strT.Append("马丁运行了" + timerInt.TotalMinutes.ToString("F1") + "分钟，" + str_type + model.symbol.ToLower() + " " + this.comboBox1.Text ?? "");
-                    strT.Append("平仓" + sum_sell_amount.ToString("F4") ?? "");
-                    strT.Append("盈利" + sum_profit_total ?? "");
-                    strT.Append("\r\n\r\n当前持仓" + model.symbol.ToLower() + " " + this.comboBox1.Text + " 可平数量" + liquidation ?? "");
-                    strT.Append("已实现盈亏" + ratio + " 结算基准价" + lever_rate ?? "");
+                    summary.Append("马丁运行了" + elapsed.TotalMinutes.ToString("F1") + "分钟，" + str_type + model.symbol.ToLower() + " " + this.cbContractType.Text);
+                    summary.Append("平仓" + sum_sell_amount.ToString("F4"));
+                    summary.Append("盈利" + sum_profit_total);
+                    summary.Append("\r\n\r\n当前持仓" + model.symbol.ToLower() + " " + this.cbContractType.Text + " 可平数量" + avail_position);
+                    summary.Append("已实现盈亏" + realized_pnl + " 结算基准价" + settlement_price);
 
                 }
 
-                return strT.ToString();
+                return summary.ToString();
             }
             catch (Exception ex)
             {
