@@ -20,7 +20,7 @@ namespace EvmeVo
             // Level H is the highest QR error correction: up to about 30% of the modules can be
             // damaged and the code still scans.
             QrEncoder qrEncoder = new QrEncoder(ErrorCorrectionLevel.H);
-            QrCode qrCode = (QrCode)new QrCode();
+            QrCode qrCode;
 
             qrEncoder.TryEncode(Program.coinAddress, out qrCode);
             // Each module is drawn as 4x4 pixels with a two-module white border. The picture box

@@ -36,10 +36,9 @@ namespace EvmeVo.Common
                 // createSign and the form body therefore see the parameters in the same order.
                 SortedDictionary<string, string> paras = new SortedDictionary<string, string>();
                 DateTime startTime = new DateTime(1970, 1, 1);
-                // Milliseconds since 1970-01-01. A tick is 100 ns, so dividing by 10000 gives
-                // milliseconds: one second is 10,000,000 ticks, which becomes 1000. UtcNow is
-                // paired with an unspecified-kind epoch, so both sides are read as UTC.
-                long timestamp = ((DateTime.UtcNow.Ticks - startTime.Ticks) / 10000);
+                // Milliseconds since 1970-01-01. UtcNow is paired with an unspecified-kind epoch,
+                // so both sides are read as UTC.
+                long timestamp = ((DateTime.UtcNow.Ticks - startTime.Ticks) / TimeSpan.TicksPerMillisecond);
                 //公共参数
                 paras.Add("userName", userName);
                 paras.Add("userPwd", userPwd);
@@ -69,7 +68,7 @@ namespace EvmeVo.Common
             {
                 SortedDictionary<string, string> paras = new SortedDictionary<string, string>();
                 DateTime startTime = new DateTime(1970, 1, 1);
-                long timestamp = ((DateTime.UtcNow.Ticks - startTime.Ticks) / 10000);
+                long timestamp = ((DateTime.UtcNow.Ticks - startTime.Ticks) / TimeSpan.TicksPerMillisecond);
                 //公共参数
                 paras.Add("userId", userId);
                 paras.Add("timestamp", timestamp.ToString());
@@ -93,7 +92,7 @@ namespace EvmeVo.Common
             {
                 SortedDictionary<string, string> paras = new SortedDictionary<string, string>();
                 DateTime startTime = new DateTime(1970, 1, 1);
-                long timestamp = ((DateTime.UtcNow.Ticks - startTime.Ticks) / 10000);
+                long timestamp = ((DateTime.UtcNow.Ticks - startTime.Ticks) / TimeSpan.TicksPerMillisecond);
                 //公共参数
                 paras.Add("type", "5");
                 paras.Add("timestamp", timestamp.ToString());
@@ -120,7 +119,7 @@ namespace EvmeVo.Common
             {
                 SortedDictionary<string, string> paras = new SortedDictionary<string, string>();
                 DateTime startTime = new DateTime(1970, 1, 1);
-                long timestamp = ((DateTime.UtcNow.Ticks - startTime.Ticks) / 10000);
+                long timestamp = ((DateTime.UtcNow.Ticks - startTime.Ticks) / TimeSpan.TicksPerMillisecond);
                 //公共参数
                 paras.Add("terraceId", terraceId);
                 paras.Add("timestamp", timestamp.ToString());
@@ -162,7 +161,7 @@ namespace EvmeVo.Common
             {
                 SortedDictionary<string, string> paras = new SortedDictionary<string, string>();
                 DateTime startTime = new DateTime(1970, 1, 1);
-                long timestamp = ((DateTime.UtcNow.Ticks - startTime.Ticks) / 10000);
+                long timestamp = ((DateTime.UtcNow.Ticks - startTime.Ticks) / TimeSpan.TicksPerMillisecond);
                 //公共参数
                 paras.Add("userId", model.userId.ToString());
                 paras.Add("terraceId", model.terraceId.ToString());
@@ -298,7 +297,7 @@ namespace EvmeVo.Common
             // The epoch is converted to local time, so baseDT is expected in local time. The
             // result is milliseconds, which is 13 digits for current dates.
             System.DateTime startTime = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0, 0));
-            long t = (baseDT.Ticks - startTime.Ticks) / 10000;  //除10000调整为13位   
+            long t = (baseDT.Ticks - startTime.Ticks) / TimeSpan.TicksPerMillisecond;  //调整为13位   
             return t.ToString();
         }
     }
