@@ -23,21 +23,21 @@ namespace PrileDor.Future.ServerRestapi
             try
             {
 
-                dynamic respons = DynamicJson.Parse(postRequest.future_cancel(symbol, contract_type, orderid));
-                log.Info("撤销订单OKExCancel_Order:" + respons.ToString());
+                dynamic reply = DynamicJson.Parse(postRequest.future_cancel(symbol, contract_type, orderid));
+                log.Info("撤销订单OKExCancel_Order:" + reply.ToString());
                 // Success needs both no error_code field and a true result flag. A response with
                 // neither falls into the else branch, where reading error_code throws and ends up
                 // as "-1".
-                if (!respons.IsDefined("error_code") && respons.result)
+                if (!reply.IsDefined("error_code") && reply.result)
                 {
                     model.status = "0";
-                    model.data = respons.order_id.ToString();
+                    model.data = reply.order_id.ToString();
                     return model;
                 }
                 else
                 {
-                    model.status = respons.error_code.ToString();
-                    model.data = respons.error_code.ToString();
+                    model.status = reply.error_code.ToString();
+                    model.data = reply.error_code.ToString();
                     return model;
                 }
             }
@@ -58,37 +58,37 @@ namespace PrileDor.Future.ServerRestapi
             List<BalanceInfo> balanceInfolist = new List<BalanceInfo>();
             try
             {
-                string respon4= postRequest.future_userinfo_4fix();
-                log.Info("okex_balance:"+respon4);
-                JObject obj11 = JObject.Parse(respon4);
-                if (obj11.Property("error_code") != null)
+                string fixedReply = postRequest.future_userinfo_4fix();
+                log.Info("okex_balance:"+fixedReply);
+                JObject json = JObject.Parse(fixedReply);
+                if (json.Property("error_code") != null)
                 {
-                    log.Error("okex_balance:" + respon4);
+                    log.Error("okex_balance:" + fixedReply);
                     return null;
                 }
                 // The first format is tried first. If its result is false, the code falls through
                 // to the second endpoint instead of failing.
-                if ((bool)obj11["result"])
+                if ((bool)json["result"])
                 {
-                    foreach (JToken sub in obj11["info"])
+                    foreach (JToken sub in json["info"])
                     {
-                        string name1 = ((JProperty)sub).Name;
-                        JToken value1 = ((JProperty)sub).Value;
+                        string currency = ((JProperty)sub).Name;
+                        JToken account = ((JProperty)sub).Value;
 
                         // The caller's symbol is compared against the upper-cased key, so it must
                         // already be upper case. Only the matching currency is returned.
-                        if (symbol == name1.ToUpper())
+                        if (symbol == currency.ToUpper())
                         {
                             BalanceInfo balanceMod = new BalanceInfo();
-                            balanceMod.symbol = name1.ToUpper();
-                            balanceMod.balance = value1["balance"].ToString().ToDecimal();
+                            balanceMod.symbol = currency.ToUpper();
+                            balanceMod.balance = account["balance"].ToString().ToDecimal();
                             // Frozen funds and profit come only from the first contract entry.
                             // With no contracts they stay at the BalanceInfo defaults.
-                            if (value1["contracts"].ToArray().Count() > 0)
+                            if (account["contracts"].ToArray().Count() > 0)
                             {
-                                balanceMod.frozen = value1["contracts"][0]["freeze"].ToString().ToDecimal();
-                                balanceMod.profit = value1["contracts"][0]["profit"].ToString().ToDecimal();
-                                balanceMod.unprofit = value1["contracts"][0]["unprofit"].ToString().ToDecimal();
+                                balanceMod.frozen = account["contracts"][0]["freeze"].ToString().ToDecimal();
+                                balanceMod.profit = account["contracts"][0]["profit"].ToString().ToDecimal();
+                                balanceMod.unprofit = account["contracts"][0]["unprofit"].ToString().ToDecimal();
 
                             }
                             balanceInfolist.Add(balanceMod);
@@ -96,25 +96,24 @@ namespace PrileDor.Future.ServerRestapi
                     }
                     return balanceInfolist;
                 }
-                string respon5 = postRequest.future_userinfo();
-                log.Info("okex_balance:" + respon5);
-                 obj11 = JObject.Parse(respon5);
-                if ((bool)obj11["result"])
+                string crossedReply = postRequest.future_userinfo();
+                log.Info("okex_balance:" + crossedReply);
+                json = JObject.Parse(crossedReply);
+                if ((bool)json["result"])
                 {
                     // The second format keeps only the caller's currency, as the first does. It
                     // has no frozen field, so frozen is reported as zero.
-                    foreach (JToken sub in obj11["info"])
+                    foreach (JToken sub in json["info"])
                     {
-                        string name1 = ((JProperty)sub).Name.ToString();
-                        if (symbol != name1.ToUpper()) continue;
-                        JToken value1 = ((JProperty)sub).Value;
+                        string currency = ((JProperty)sub).Name;
+                        if (symbol != currency.ToUpper()) continue;
+                        JToken account = ((JProperty)sub).Value;
                         BalanceInfo balanceMod = new BalanceInfo();
-                        balanceMod.symbol = name1.ToUpper();
-                        balanceMod.balance = value1["account_rights"].ToString().ToDecimal();
+                        balanceMod.symbol = currency.ToUpper();
+                        balanceMod.balance = account["account_rights"].ToString().ToDecimal();
                         balanceMod.frozen = 0;
-                        balanceMod.profit = value1["profit_real"].ToString().ToDecimal();
-                        balanceMod.unprofit = value1["profit_unreal"].ToString().ToDecimal();
-                        balanceMod.frozen = 0;
+                        balanceMod.profit = account["profit_real"].ToString().ToDecimal();
+                        balanceMod.unprofit = account["profit_unreal"].ToString().ToDecimal();
                         balanceInfolist.Add(balanceMod);
                      }
                     return balanceInfolist;

@@ -28,7 +28,7 @@ namespace PrileDor.Future.ServerRestapi
             // Every failure path returns null, so callers must treat null as "no data" rather than
             // an empty list.
             try {
-                var sku_result = new List<Entity.KlineInfo>();
+                var lines = new List<Entity.KlineInfo>();
                 var result = getRequest.future_kline(symbol, period, contract_type, limit, "");
                 // An empty response string is treated like a failure and yields null, not an empty
                 // list.
@@ -41,23 +41,23 @@ namespace PrileDor.Future.ServerRestapi
                     log.Error("okex_get_lineinfo:" + result);
                     return null;
                 }
-                var parsedja = Newtonsoft.Json.Linq.JArray.Parse(result);
+                var candles = Newtonsoft.Json.Linq.JArray.Parse(result);
                
                 // Each candle is a positional array: 0 id, 1 open, 2 high, 3 low, 4 close, 5
                 // amount; vol is always set to 0.
-                foreach (var skuJs in parsedja) {        
-                    sku_result.Add(new Entity.KlineInfo()
+                foreach (var candle in candles) {        
+                    lines.Add(new Entity.KlineInfo()
                     {
-                        id = skuJs[0].ToString(),
-                        open = Common.StrHelper.ToDecimal(skuJs[1].ToString()),
-                        high = Common.StrHelper.ToDecimal(skuJs[2].ToString()),
-                        low = Common.StrHelper.ToDecimal(skuJs[3].ToString()),
-                        close = Common.StrHelper.ToDecimal(skuJs[4].ToString()),
+                        id = candle[0].ToString(),
+                        open = Common.StrHelper.ToDecimal(candle[1].ToString()),
+                        high = Common.StrHelper.ToDecimal(candle[2].ToString()),
+                        low = Common.StrHelper.ToDecimal(candle[3].ToString()),
+                        close = Common.StrHelper.ToDecimal(candle[4].ToString()),
                         vol = 0,
-                        amount = Common.StrHelper.ToDecimal(skuJs[5].ToString())
+                        amount = Common.StrHelper.ToDecimal(candle[5].ToString())
                     });
                 }
-                return sku_result;
+                return lines;
             }
             catch (Exception e) {
                 log.Error("okex_get_lineinfo:" + e.Message);
@@ -72,7 +72,7 @@ namespace PrileDor.Future.ServerRestapi
         {
             // Created outside the try so a failure still returns whatever contract names were
             // collected before it.
-            var sku_result = new List<Entity.future_hold_amount>();
+            var contracts = new List<Entity.future_hold_amount>();
             try
             {
                 var contractTypes = new List<string>();
@@ -83,22 +83,22 @@ namespace PrileDor.Future.ServerRestapi
                 // next_week returns just one entry.
                 foreach (var contractType in contractTypes)
                 {
-                    var new_sku_result = new Entity.future_hold_amount();
-                    var result = getRequest.future_hold_amount(symbol,contractType.ToString());
+                    var contract = new Entity.future_hold_amount();
+                    var result = getRequest.future_hold_amount(symbol,contractType);
                     dynamic parsed = Component.Tools.DynamicJson.Parse(result);
-                    new_sku_result.contract_type = contractType.ToString();
+                    contract.contract_type = contractType;
                     // Only the first element's contract_name is read; an empty array throws and
                     // ends the loop.
-                    new_sku_result.contract_name = parsed[0].contract_name.ToString();
-                    sku_result.Add(new_sku_result);
+                    contract.contract_name = parsed[0].contract_name.ToString();
+                    contracts.Add(contract);
                 }
 
-                return sku_result;
+                return contracts;
             }
             catch (Exception e)
             {
-                log.Error("future_hold_amount:" + e.Message.ToString());
-                return sku_result;
+                log.Error("future_hold_amount:" + e.Message);
+                return contracts;
             }
         }
 

@@ -22,22 +22,22 @@ namespace PrileDor.Future.ServerRestapi
                 // The depth size "1" asks for just the top level, which is all that bids[0] and
                 // asks[0] need.
                 string depth = getRequest.future_depth(symbol.ToLower(), contract_type, "1");
-                dynamic tempTicker = DynamicJson.Parse(getRequest.future_ticker(symbol.ToLower(),contract_type));
-                dynamic statu = DynamicJson.Parse(depth);
+                dynamic tickerJson = DynamicJson.Parse(getRequest.future_ticker(symbol.ToLower(),contract_type));
+                dynamic depthJson = DynamicJson.Parse(depth);
                 // Only the depth reply is checked for error_code. A failed ticker reply shows up
                 // as an exception when its fields are read.
-                if (!statu.IsDefined("error_code"))
+                if (!depthJson.IsDefined("error_code"))
                 {
                     //买入价，卖出价
-                    tickerModel.buy = Convert.ToDouble(statu.bids[0][0].ToString());
-                    tickerModel.buy_amount = Convert.ToDouble(statu.bids[0][1].ToString());
-                    tickerModel.sell = Convert.ToDouble(statu.asks[0][0].ToString());
-                    tickerModel.sell_amount = Convert.ToDouble(statu.asks[0][1].ToString());
+                    tickerModel.buy = Convert.ToDouble(depthJson.bids[0][0].ToString());
+                    tickerModel.buy_amount = Convert.ToDouble(depthJson.bids[0][1].ToString());
+                    tickerModel.sell = Convert.ToDouble(depthJson.asks[0][0].ToString());
+                    tickerModel.sell_amount = Convert.ToDouble(depthJson.asks[0][1].ToString());
                     //最新价，最高价，最低价
-                    tickerModel.last =Convert.ToDouble(tempTicker.ticker.last.ToString());
-                    tickerModel.high = Convert.ToDouble(tempTicker.ticker.high.ToString());
-                    tickerModel.low = Convert.ToDouble(tempTicker.ticker.low.ToString());
-                    return tickerModel; ;
+                    tickerModel.last =Convert.ToDouble(tickerJson.ticker.last.ToString());
+                    tickerModel.high = Convert.ToDouble(tickerJson.ticker.high.ToString());
+                    tickerModel.low = Convert.ToDouble(tickerJson.ticker.low.ToString());
+                    return tickerModel;
                 }
                 else
                 {

@@ -17,14 +17,14 @@ namespace PrileDor.Future.ServerRestapi
             List<BalanceInfo> list = new List<BalanceInfo>();
             try
             {
-                string balanace = futuresapi.getAccount(symbol);
+                string balance = futuresapi.getAccount(symbol);
 
-                log.Error("okex_balance:" + balanace);
-                dynamic res = DynamicJson.Parse(balanace);
+                log.Error("okex_balance:" + balance);
+                dynamic res = DynamicJson.Parse(balance);
                 //判断请求结果
                 if (res.IsDefined("error_code"))
                 {
-                    log.Error("okex_balance:" + balanace);
+                    log.Error("okex_balance:" + balance);
                     return null;
                 }
                 else
@@ -36,7 +36,7 @@ namespace PrileDor.Future.ServerRestapi
                     {
                         var obj = new BalanceInfo();
                         obj.balance = StrHelper.ToDecimal(res.total_avail_balance.ToString());
-                        obj.symbol = obj.symbol = symbol;
+                        obj.symbol = symbol;
                         // The contracts array is cast to object[] to read its length; a missing or
                         // empty array leaves frozen, contract_type and profits at their defaults.
                         if (res.contracts != null && ((object[])res.contracts).Length > 0)

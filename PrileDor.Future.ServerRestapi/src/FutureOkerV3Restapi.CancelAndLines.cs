@@ -23,9 +23,9 @@ namespace PrileDor.Future.ServerRestapi
             CancelOrderModel model = new CancelOrderModel();
             try
             {
-                string orderinfo = futuresapi.cancel(contract_type, orderid);
-                log.Info("撤销订单 Futures:" + orderinfo.ToString());
-                dynamic obj = DynamicJson.Parse(orderinfo);
+                string reply = futuresapi.cancel(contract_type, orderid);
+                log.Info("撤销订单 Futures:" + reply);
+                dynamic obj = DynamicJson.Parse(reply);
                 // Treated as cancelled only when "result" reads true in any letter case; a false
                 // result is a failure whether or not the reply carries "error_code".
                 if (obj.result.ToString().ToLower() == "true")
@@ -36,18 +36,18 @@ namespace PrileDor.Future.ServerRestapi
                     model.data = orderid;
                     return model;
                 }
-                model.status = (string)obj.error_code.ToString();
-                model.data = (string)obj.error_message.ToString();
+                model.status = obj.error_code.ToString();
+                model.data = obj.error_message.ToString();
                 return model;
             }
             catch (Exception ex)
             {
-                log.Debug("Futures_restapi_cancel_order" + ex.Message.ToString());
+                log.Debug("Futures_restapi_cancel_order" + ex.Message);
                 // Status "-1" marks a local failure such as a network or parse exception, set
                 // apart from error codes sent by the exchange.
                 model.status = "-1";
-                model.data = ex.Message.ToString();
-                return model; ;
+                model.data = ex.Message;
+                return model;
             }
         }
 
@@ -129,7 +129,7 @@ namespace PrileDor.Future.ServerRestapi
             }
             catch (Exception ex)
             {
-                log.Error("Futures_restapi_lineinfo:" + ex.Message.ToString());
+                log.Error("Futures_restapi_lineinfo:" + ex.Message);
                 return null;
             }
         }

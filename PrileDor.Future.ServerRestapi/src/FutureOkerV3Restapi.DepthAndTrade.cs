@@ -80,7 +80,7 @@ namespace PrileDor.Future.ServerRestapi
         public TradeModel trade(string symbol, string contract_type, string type, string price, string amount, string match_price, string lever_rate)
         {
             log.Info("OkexFutures下单参数:" + symbol + "|" + type + "|" + price + "|" + amount + "|" + match_price);
-            TradeModel rmdel = new TradeModel();
+            TradeModel model = new TradeModel();
 
             try
             {
@@ -94,37 +94,37 @@ namespace PrileDor.Future.ServerRestapi
                 amount = Math.Ceiling(StrHelper.ToDecimal(amount)).ToString();
 
                 string data = futuresapi.newOrders(type, contract_type, match_price, price, amount, lever_rate);
-                log.Info("okex下单:"+data.ToString());
+                log.Info("okex下单:"+data);
                 JObject json_data = JObject.Parse(data);
                 // Any response that carries a "code" property counts as a failure, and its
                 // "message" is returned as the reason.
                 if (json_data.Property("code") != null && json_data.Property("code").ToString() != "")
                 {
-                    rmdel.status = "-1";
-                    rmdel.data = json_data["message"].ToString();
-                    return rmdel;
+                    model.status = "-1";
+                    model.data = json_data["message"].ToString();
+                    return model;
                 }
                 // An "error_code" of "0" means success, and the order id is returned in data. If
                 // "error_code" is missing, an exception is thrown and the catch below reports the
                 // status as "-1".
                 if (json_data["error_code"].ToString() == "0")
                 {
-                    rmdel.status = "0";
-                    rmdel.data = json_data["order_id"].ToString();
-                    return rmdel;
+                    model.status = "0";
+                    model.data = json_data["order_id"].ToString();
+                    return model;
                 }
                 else
                 {
 
-                    rmdel.status = "-1";
-                    return rmdel;
+                    model.status = "-1";
+                    return model;
                 }
             }
             catch (Exception ex)
             {
                 log.Debug("futuresapi下单:" + ex.Message);
-                rmdel.status = "-1";
-                return rmdel;
+                model.status = "-1";
+                return model;
             }
         }
 

@@ -21,29 +21,29 @@ namespace PrileDor.Future.ServerRestapi
                     log.Info("获取OkexFutures_orderinfo:" + orderInfoJson);
 
                     var result = new OrderInfoModel();
-                    dynamic jss = DynamicJson.Parse(orderInfoJson);
+                    dynamic order = DynamicJson.Parse(orderInfoJson);
 
                     // A "code" field marks an error reply, so only replies without it are mapped.
-                    if (!jss.IsDefined("code"))
+                    if (!order.IsDefined("code"))
                     {
                         // Every field is copied as text; a missing field throws and ends in the
                         // catch, returning null.
-                        result.amount = jss.size.ToString();
+                        result.amount = order.size.ToString();
 
-                        result.order_id = jss.order_id.ToString();
+                        result.order_id = order.order_id.ToString();
 
-                        result.contract_name = jss.instrument_id.ToString();
+                        result.contract_name = order.instrument_id.ToString();
 
 
-                        result.price = jss.price.ToString();
-                        result.avg_price = jss.price_avg.ToString();
-                        result.unit_amount = jss.contract_val.ToString();
-                        result.lever_rate = jss.leverage.ToString(); //倍率
-                        result.deal_amount = jss.filled_qty.ToString(); //成交数量
+                        result.price = order.price.ToString();
+                        result.avg_price = order.price_avg.ToString();
+                        result.unit_amount = order.contract_val.ToString();
+                        result.lever_rate = order.leverage.ToString(); //倍率
+                        result.deal_amount = order.filled_qty.ToString(); //成交数量
 
-                        result.fill_fees = jss.fee.ToString();
-                        result.status = jss.status.ToString();
-                        result.type = jss.type.ToString();
+                        result.fill_fees = order.fee.ToString();
+                        result.status = order.status.ToString();
+                        result.type = order.type.ToString();
 
                         return result;
                     }

@@ -31,24 +31,23 @@ namespace PrileDor.Future.ServerRestapi
                     symbol = symbol.Split('_')[0];
                 }
                 log.Info("future_hold_amounts:" + symbol);
-                List<string> lst_contracts = new List<string>();
              
-                    string articlesJson = futuresapi.getProducts();
-                log.Info("future_hold_amounts:" + articlesJson);
-                JArray articles = JArray.Parse(articlesJson);
-                foreach (JToken product in articles)
+                    string productsJson = futuresapi.getProducts();
+                log.Info("future_hold_amounts:" + productsJson);
+                JArray products = JArray.Parse(productsJson);
+                foreach (JToken product in products)
                 {
                     // The comparison is case-sensitive on the product side, so only the symbol is
                     // upper-cased; a product without "underlying_index" throws and returns
                     // whatever was gathered so far.
                     if (product["underlying_index"].ToString() == symbol.ToUpper())
                     {
-                        future_hold_amount lholdamount = new future_hold_amount();
+                        future_hold_amount contract = new future_hold_amount();
                         // Both fields hold the instrument id, because positions are later looked
                         // up by it.
-                        lholdamount.contract_type = product["instrument_id"].ToString();
-                        lholdamount.contract_name = product["instrument_id"].ToString();
-                        lst.Add(lholdamount);
+                        contract.contract_type = product["instrument_id"].ToString();
+                        contract.contract_name = product["instrument_id"].ToString();
+                        lst.Add(contract);
                     }
                 }
                 
@@ -58,7 +57,7 @@ namespace PrileDor.Future.ServerRestapi
             }
             catch (Exception ex)
             {
-                log.Error("future_hold_amount:" + ex.Message.ToString());
+                log.Error("future_hold_amount:" + ex.Message);
                 return lst;
             }
 

@@ -31,14 +31,14 @@ namespace PrileDor.Future.ServerRestapi
                 {
                     // Depth is requested with size "1", so bids[0] and asks[0] are the best
                     // levels, each read as [price, size].
-                    ticker.buy = (double)(StrHelper.ToDouble(depth_json.bids[0][0].ToString()));
-                    ticker.buy_amount = (double)(StrHelper.ToDouble(depth_json.bids[0][1].ToString()));
-                    ticker.sell = (double)(StrHelper.ToDouble(depth_json.asks[0][0].ToString()));
-                    ticker.sell_amount = (double)(StrHelper.ToDouble(depth_json.asks[0][1].ToString()));
+                    ticker.buy = StrHelper.ToDouble(depth_json.bids[0][0].ToString());
+                    ticker.buy_amount = StrHelper.ToDouble(depth_json.bids[0][1].ToString());
+                    ticker.sell = StrHelper.ToDouble(depth_json.asks[0][0].ToString());
+                    ticker.sell_amount = StrHelper.ToDouble(depth_json.asks[0][1].ToString());
 
-                    ticker.last = (double)(Convert.ToDouble(ticker_json.last.ToString()));
-                    ticker.high = (double)(Convert.ToDouble(ticker_json.high_24h.ToString()));
-                    ticker.low = (double)(Convert.ToDouble(ticker_json.low_24h.ToString()));
+                    ticker.last = Convert.ToDouble(ticker_json.last.ToString());
+                    ticker.high = Convert.ToDouble(ticker_json.high_24h.ToString());
+                    ticker.low = Convert.ToDouble(ticker_json.low_24h.ToString());
                     
                     return ticker;
                 }
