@@ -33,9 +33,7 @@ namespace PrileDor.Future.ServerRestapi
             {
                 TickerModel model = new TickerModel();
 
-                string data = "";
-
-                data = bitmex.getInstrument(symbol, "1");//ticker XBTUSD
+                string data = bitmex.getInstrument(symbol, "1");//ticker XBTUSD
                 dynamic dy = DynamicJson.Parse(data);
                 if (dy.IsDefined("error"))
                 {
@@ -330,10 +328,10 @@ namespace PrileDor.Future.ServerRestapi
 
                 // Every returned row carries the same marginBalance from the first margin entry,
                 // not a per-position balance.
-                decimal MarginCurrent = (jsonArray[0]["marginBalance"]).ToString().ToDecimal();
+                decimal marginBalance = jsonArray[0]["marginBalance"].ToString().ToDecimal();
 
-                string data1 = bitmex.getposition();
-                JArray pos_array = JArray.Parse(data1);
+                string positions = bitmex.getposition();
+                JArray pos_array = JArray.Parse(positions);
 
 
                 foreach (JToken obj in pos_array)
@@ -343,7 +341,7 @@ namespace PrileDor.Future.ServerRestapi
                     if (obj["symbol"].ToString().ToUpper() == symbol)
                     {
                         BalanceInfo model = new BalanceInfo();
-                        model.balance = MarginCurrent;
+                        model.balance = marginBalance;
                         model.symbol = obj["symbol"].ToString().ToUpper();
                         model.profit = obj["realisedPnl"].ToString().ToDecimal();//已结算盈余（XBT）
                         model.unprofit = obj["unrealisedPnl"].ToString().ToDecimal();
@@ -428,17 +426,17 @@ namespace PrileDor.Future.ServerRestapi
                 // returned them in does not matter to callers.
                 buckets = buckets.OrderBy(s => s.timeStamp).ToList();
 
-                foreach (SimpleCandle lineline in buckets)
+                foreach (SimpleCandle bucket in buckets)
                 {
                     result.Add(new KlineInfo
                     {
-                        id = this.ConvertDateTimeLong(lineline.timeStamp).ToString(),
-                        open = lineline.open.ToString().ToDecimal(),
-                        high = lineline.high.ToString().ToDecimal(),
-                        low = lineline.low.ToString().ToDecimal(),
-                        close = lineline.close.ToString().ToDecimal(),
-                        vol = lineline.vol.ToString().ToDecimal(),
-                        amount = lineline.amount.ToString().ToDecimal()
+                        id = this.ConvertDateTimeLong(bucket.timeStamp).ToString(),
+                        open = bucket.open,
+                        high = bucket.high,
+                        low = bucket.low,
+                        close = bucket.close,
+                        vol = bucket.vol,
+                        amount = bucket.amount
                     });
                 }
                 return result;

@@ -45,19 +45,19 @@ namespace PrileDor.Future.ServerRestapi
         {
             try
             {
-                TickerModel _model = new TickerModel();
-                var _ticker = swap_restapi.getTicker(symbol);
-                var _depth = swap_restapi.getDepth(symbol, "1");
+                TickerModel model = new TickerModel();
+                var tickerReply = swap_restapi.getTicker(symbol);
+                var depthReply = swap_restapi.getDepth(symbol, "1");
 
                 // An empty reply from the client is treated as a failed request; both replies must
                 // be present, because best bid and ask come from depth and last, high and low from
                 // the ticker.
-                if (_ticker == "" || _depth == "")
+                if (tickerReply == "" || depthReply == "")
                 {
                     return null;
                 }
-                dynamic ticker = DynamicJson.Parse(_ticker);
-                dynamic depth = DynamicJson.Parse(_depth);
+                dynamic ticker = DynamicJson.Parse(tickerReply);
+                dynamic depth = DynamicJson.Parse(depthReply);
 
                 // A "code" property marks an exchange error object rather than data; either
                 // failing makes the whole ticker null.
@@ -68,14 +68,14 @@ namespace PrileDor.Future.ServerRestapi
 
                 // Depth is fetched with a size of one, so index 0 is the top of book; an empty
                 // bids or asks array throws and lands in the catch, returning null.
-                _model.buy = StrHelper.ToDouble(depth.bids[0][0].ToString());//买一价
-                _model.sell = StrHelper.ToDouble(depth.asks[0][0].ToString());//卖一价
-                _model.last = Convert.ToDouble(ticker.last.ToString());//最新成交价
-                _model.buy_amount = StrHelper.ToDouble(depth.bids[0][1].ToString());//买一量
-                _model.sell_amount = StrHelper.ToDouble(depth.asks[0][1].ToString());//卖一量
-                _model.high = Convert.ToDouble(ticker.high_24h.ToString());//最高价
-                _model.low = Convert.ToDouble(ticker.low_24h.ToString());//最低价
-                return _model;
+                model.buy = StrHelper.ToDouble(depth.bids[0][0].ToString());//买一价
+                model.sell = StrHelper.ToDouble(depth.asks[0][0].ToString());//卖一价
+                model.last = Convert.ToDouble(ticker.last.ToString());//最新成交价
+                model.buy_amount = StrHelper.ToDouble(depth.bids[0][1].ToString());//买一量
+                model.sell_amount = StrHelper.ToDouble(depth.asks[0][1].ToString());//卖一量
+                model.high = Convert.ToDouble(ticker.high_24h.ToString());//最高价
+                model.low = Convert.ToDouble(ticker.low_24h.ToString());//最低价
+                return model;
             }
             catch (Exception ex)
             {
@@ -110,22 +110,22 @@ namespace PrileDor.Future.ServerRestapi
                 {
                     return null;
                 }
-                DepthModel _model = new DepthModel();
-                List<bidsmodel> l1 = new List<bidsmodel>();
+                DepthModel model = new DepthModel();
+                List<bidsmodel> bids = new List<bidsmodel>();
                 // If "bids" or "asks" is absent, the foreach over a null token throws and the
                 // method returns null through the catch.
                 foreach (JToken j in jobj["bids"])
                 {
-                    l1.Add(new bidsmodel() { price = Convert.ToDecimal(j[0].ToString()), amount = Convert.ToDecimal(j[1].ToString()) });
+                    bids.Add(new bidsmodel() { price = Convert.ToDecimal(j[0].ToString()), amount = Convert.ToDecimal(j[1].ToString()) });
                 }
-                _model.bids = l1;
-                List<bidsmodel> l2 = new List<bidsmodel>();
+                model.bids = bids;
+                List<bidsmodel> asks = new List<bidsmodel>();
                 foreach (JToken j in jobj["asks"])
                 {
-                    l2.Add(new bidsmodel() { price = Convert.ToDecimal(j[0].ToString()), amount = Convert.ToDecimal(j[1].ToString()) });
+                    asks.Add(new bidsmodel() { price = Convert.ToDecimal(j[0].ToString()), amount = Convert.ToDecimal(j[1].ToString()) });
                 }
-                _model.asks = l2;
-                return _model;
+                model.asks = asks;
+                return model;
             }
             catch (Exception ex)
             {
@@ -196,7 +196,7 @@ namespace PrileDor.Future.ServerRestapi
             try
             {
                 string res = swap_restapi.cancel(symbol, orderid);
-                log.Info("撤销订单 swap:" + res.ToString());
+                log.Info("撤销订单 swap:" + res);
                 dynamic json = DynamicJson.Parse(res);
                 // Both conditions are required: a true result that still carries an error_code
                 // counts as failure.
@@ -336,23 +336,23 @@ namespace PrileDor.Future.ServerRestapi
                     return null;
                 }
 
-                JArray jarr = Newtonsoft.Json.Linq.JArray.Parse(res);
+                JArray rows = Newtonsoft.Json.Linq.JArray.Parse(res);
 
-                var _list = new List<SimpleCandle>();
-                foreach (JToken j in jarr)
+                var candles = new List<SimpleCandle>();
+                foreach (JToken j in rows)
                 {
                     // Candle times are UTC and turned into local time, which ConvertDateTimeLong
                     // expects. Index 5 is the volume in contracts, index 6 in the currency.
-                    _list.Add(new SimpleCandle() { timeStamp = ((DateTime)j[0]).ToLocalTime(), open = j[1].ToString().ToDecimal(), high = j[2].ToString().ToDecimal(), low = j[3].ToString().ToDecimal(), close = j[4].ToString().ToDecimal(), vol = j[5].ToString().ToDecimal(), amount = j[6].ToString().ToDecimal() });
+                    candles.Add(new SimpleCandle() { timeStamp = ((DateTime)j[0]).ToLocalTime(), open = j[1].ToString().ToDecimal(), high = j[2].ToString().ToDecimal(), low = j[3].ToString().ToDecimal(), close = j[4].ToString().ToDecimal(), vol = j[5].ToString().ToDecimal(), amount = j[6].ToString().ToDecimal() });
                 }
                 // Sorting by time makes the result oldest first whatever order the exchange
                 // returns.
-                _list = _list.OrderBy(s => s.timeStamp).ToList();
-                foreach (SimpleCandle lk in _list)
+                candles = candles.OrderBy(s => s.timeStamp).ToList();
+                foreach (SimpleCandle candle in candles)
                 {
                     // The id is milliseconds since the epoch as computed by ConvertDateTimeLong,
                     // taken from the local timestamp.
-                    list.Add(new KlineInfo() { id = ConvertDateTimeLong(lk.timeStamp).ToString(), open = lk.open.ToString().ToDecimal(), high = lk.high.ToString().ToDecimal(), low = lk.low.ToString().ToDecimal(), close = lk.close.ToString().ToDecimal(), vol = lk.vol.ToString().ToDecimal(), amount = lk.amount.ToString().ToDecimal() });
+                    list.Add(new KlineInfo() { id = ConvertDateTimeLong(candle.timeStamp).ToString(), open = candle.open, high = candle.high, low = candle.low, close = candle.close, vol = candle.vol, amount = candle.amount });
                 }
 
                 return list;
@@ -392,7 +392,7 @@ namespace PrileDor.Future.ServerRestapi
                 var balance_str = json["info"]["total_avail_balance"].ToString();//账户余额
                 // An empty available balance becomes zero instead of failing; the other fields are
                 // converted as they come.
-                balance.balance = (balance_str == "") ? "0".ToDecimal() : balance_str.ToDecimal();//账户余额
+                balance.balance = (balance_str == "") ? 0 : balance_str.ToDecimal();//账户余额
                 balance.frozen = json["info"]["margin_frozen"].ToString().ToDecimal();//冻结资金
                 balance.profit = json["info"]["realized_pnl"].ToString().ToDecimal();//已实现盈余
                 balance.unprofit = json["info"]["unrealized_pnl"].ToString().ToDecimal();//未实现盈余

@@ -22,7 +22,7 @@ namespace PrileDor.Future.ServerRestapi
             // Always returns a record, never null: status "0" with the order id on success, the
             // exchange error code and message on rejection, or "-1" with the exception text on any
             // failure.
-            CancelOrderModel cancel_ts = new CancelOrderModel();
+            CancelOrderModel model = new CancelOrderModel();
             try
             {
                 // contract_type is not used here; the exchange call takes the order id and the
@@ -32,25 +32,25 @@ namespace PrileDor.Future.ServerRestapi
                 // An "ok" reply still lists the orders it could not cancel in data.errors.
                 if (json.status.ToString() == "ok" && ((object[])json.data.errors).Length == 0)
                 {
-                    cancel_ts.status = "0";
-                    cancel_ts.data = orderid;
-                    return cancel_ts;
+                    model.status = "0";
+                    model.data = orderid;
+                    return model;
                 }
                 else
                 {
                     // Only the first entry of data.errors is reported; any further errors in the
                     // same response are dropped.
-                    cancel_ts.status = json.data.errors[0].err_code.ToString();
-                    cancel_ts.data = json.data.errors[0].err_msg.ToString();
-                    return cancel_ts;
+                    model.status = json.data.errors[0].err_code.ToString();
+                    model.data = json.data.errors[0].err_msg.ToString();
+                    return model;
                 }
             }
             catch (Exception ex)
             {
                 log.Debug("huobi_cancel_order" + ex.Message);
-                cancel_ts.status = "-1";
-                cancel_ts.data = ex.Message;
-                return cancel_ts;
+                model.status = "-1";
+                model.data = ex.Message;
+                return model;
             }
 
         }
@@ -58,13 +58,13 @@ namespace PrileDor.Future.ServerRestapi
         /// 获取账户余额
         /// </summary>
         /// <param name="symbol">btc_usd  ltc_usd etc_usd bch_usd btg_usd  eos_usd xrp_usd eth_usd</param>
-        /// <returns>AccountInfoInfo</returns>
+        /// <returns>balances</returns>
         public List<BalanceInfo> get_balance(string symbol)
         {
             
             // Returns null on an exchange error or a non-ok status, and an empty list when no
             // entry matches the symbol.
-            List<BalanceInfo> AccountInfoInfo = new List<BalanceInfo>();
+            List<BalanceInfo> balances = new List<BalanceInfo>();
             try
             {
                 // All coins are requested with an empty argument and the wanted one is picked out
@@ -93,14 +93,14 @@ namespace PrileDor.Future.ServerRestapi
                                     account.frozen = ja["margin_frozen"].ToString().ToDecimal();
                                     account.profit = ja["profit_real"].ToString().ToDecimal();
                                     account.unprofit = ja["profit_unreal"].ToString().ToDecimal();
-                                    AccountInfoInfo.Add(account);
+                                    balances.Add(account);
                                     // At most one balance entry is returned, the first that
                                     // matches.
                                     break;
                                 }
                             
                         }
-                        return AccountInfoInfo;
+                        return balances;
                     }
                     else
                     {
@@ -124,22 +124,22 @@ namespace PrileDor.Future.ServerRestapi
             try
             {
                 // An empty or unknown contract_type falls back to the weekly contract suffix.
-                string pair = symbol + "_CW";
+                string market = symbol + "_CW";
                 if (contract_type != "")
                 {
                     switch (contract_type)
                     {
                         case "this_week":
-                            pair = symbol + "_CW";
+                            market = symbol + "_CW";
                             break;
                         case "next_week":
-                            pair = symbol + "_NW";
+                            market = symbol + "_NW";
                             break;
                         case "quarter":
-                            pair = symbol + "_CQ";
+                            market = symbol + "_CQ";
                             break;
                         default:
-                            pair = symbol + "_CW";
+                            market = symbol + "_CW";
                             break;
                     }
                 }
@@ -150,7 +150,7 @@ namespace PrileDor.Future.ServerRestapi
                     period = "1mon";
                 List<KlineInfo> klineinfo = new List<KlineInfo>();
                 // The exchange takes the market name in upper case, as ticker and depth send it.
-                string jsonstr = huobiapi.kline(pair.ToUpper(), period, limit);
+                string jsonstr = huobiapi.kline(market.ToUpper(), period, limit);
                 // An empty response is treated as no data and returns null, the same as an
                 // exchange error.
                 if (jsonstr == "")

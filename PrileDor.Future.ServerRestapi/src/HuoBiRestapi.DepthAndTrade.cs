@@ -26,26 +26,26 @@ namespace PrileDor.Future.ServerRestapi
             {
                 // Any contract_type other than next_week or quarter, including empty, falls back
                 // to the weekly contract, e.g. "btc" becomes "BTC_CW".
-                string cont = symbol+"_CW";
+                string market = symbol+"_CW";
                 if (contract_type != "")
                 {
                     switch (contract_type)
                     {
                         case "this_week":
-                            cont = symbol + "_CW";
+                            market = symbol + "_CW";
                             break;
                         case "next_week":
-                            cont = symbol + "_NW";
+                            market = symbol + "_NW";
                             break;
                         case "quarter":
-                            cont = symbol + "_CQ";
+                            market = symbol + "_CQ";
                             break;
                         default:
-                            cont = symbol + "_CW";
+                            market = symbol + "_CW";
                             break;
                     }
                 }
-                string json = huobiapi.depth(cont.ToUpper(), "step1");
+                string json = huobiapi.depth(market.ToUpper(), "step1");
                 JObject jo = JObject.Parse(json);
                 DepthModel dm = new DepthModel();
                 // A missing status field throws here and ends in the catch, returning null.

@@ -24,16 +24,16 @@ namespace PrileDor.Future.ServerRestapi
             {
                 // One contract code is looked up per period, in this order, so a full result holds
                 // three items.
-                List<string> contract_type = new List<string>();
-                contract_type.Add("this_week");
-                contract_type.Add("next_week");
-                contract_type.Add("quarter");
+                List<string> contractTypes = new List<string>();
+                contractTypes.Add("this_week");
+                contractTypes.Add("next_week");
+                contractTypes.Add("quarter");
 
-                foreach (string contracttype in contract_type)
+                foreach (string contractType in contractTypes)
                 {
                     future_hold_amount item = new future_hold_amount();
-                    var jsonObj = DynamicJson.Parse(huobiapi.contract_contract_info(symbol, contracttype.ToString()));
-                    item.contract_type = contracttype.ToString();
+                    var jsonObj = DynamicJson.Parse(huobiapi.contract_contract_info(symbol, contractType));
+                    item.contract_type = contractType;
                     // Only the first entry of "data" is used; an empty array throws and ends the
                     // loop.
                     item.contract_name = jsonObj["data"][0].contract_code.ToString();
@@ -43,7 +43,7 @@ namespace PrileDor.Future.ServerRestapi
             }
             catch (Exception ex)
             {
-                log.Error("huobi_hold_amount:" + ex.Message.ToString());
+                log.Error("huobi_hold_amount:" + ex.Message);
                 return result;
             }
         }
@@ -55,8 +55,7 @@ namespace PrileDor.Future.ServerRestapi
 
         public string future_position(string symbol, string contract_type)
         {
-            string result = "";
-            return result;
+            return "";
         }
 
         public long ConvertDateTimeLong(long unixTimeStamp)

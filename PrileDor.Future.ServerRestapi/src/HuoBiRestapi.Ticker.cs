@@ -18,7 +18,7 @@ namespace PrileDor.Future.ServerRestapi
         {
             try
             {
-                string symbols = symbol + "_CW";
+                string market = symbol + "_CW";
 
                 // An empty contract type keeps the "_CW" default set above; any unrecognized value
                 // also falls back to "_CW".
@@ -27,22 +27,22 @@ namespace PrileDor.Future.ServerRestapi
                     switch (contract_type)
                     {
                         case "this_week":
-                            symbols = symbol + "_CW";
+                            market = symbol + "_CW";
                             break;
                         case "next_week":
-                            symbols = symbol + "_NW";
+                            market = symbol + "_NW";
                             break;
                         case "quarter":
-                            symbols = symbol + "_CQ";
+                            market = symbol + "_CQ";
                             break;
                         default:
-                            symbols = symbol + "_CW";
+                            market = symbol + "_CW";
                             break;
                     }
                 }
 
                 TickerModel ticker = new TickerModel();
-                string result = huobiapi.merged(symbols.ToUpper());//火币的API交易市场还是大写，必须转换成大写
+                string result = huobiapi.merged(market.ToUpper());//火币的API交易市场还是大写，必须转换成大写
                 if (result == "")
                 {
                     return null;
