@@ -751,17 +751,16 @@ namespace PrileDor.Future.ServerRestapi.Restapi.BitMex
         /// <summary>
         /// Get previous trades, aggregated by interval (open, high, low, close).
         /// </summary>
-        public string getTradeGetBucketed(string symbol, string binSize, string partial)
+        public string getTradeGetBucketed(string symbol, string binSize, string count)
         {
             string res = "";
             try
             {
-                // The third argument is sent as count. reverse is always true and partial always
-                // false.
+                // reverse is always true and partial always false.
                 Dictionary<string, string> param = new Dictionary<string, string>();
                 param["symbol"] = symbol;
                 param["binSize"] = binSize;
-                param["count"] = partial;
+                param["count"] = count;
                 param["reverse"] = "true";
                 param["partial"] = "false";
 
@@ -784,7 +783,6 @@ namespace PrileDor.Future.ServerRestapi.Restapi.BitMex
             // Copies the fields and labels them UTC without converting, so a local time keeps its
             // clock value. Sub-millisecond ticks are dropped.
             DateTime start = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second, now.Millisecond, DateTimeKind.Utc);
-            string resStr = start.ToString("o", System.Globalization.CultureInfo.InvariantCulture);
             // K on a UTC value prints "Z", so the output has the form yyyy-MM-ddTHH:mm:ss.fffZ
             // with exactly three fraction digits.
             string res1 = start.ToString("yyyy-MM-dd'T'HH:mm:ss.fffK", System.Globalization.CultureInfo.InvariantCulture);
@@ -877,7 +875,7 @@ namespace PrileDor.Future.ServerRestapi.Restapi.BitMex
 
             if (auth)
             {
-                string expires = GetExpiresArg().ToString();
+                string expires = GetExpiresArg();
                 // The signed text is verb + path with query + expires + body, e.g. "POST" +
                 // "/api/v1/order" + "1000060" + "{...}". It must match the sent request byte for
                 // byte, so keep uri and postData unchanged after this point.
@@ -922,8 +920,8 @@ namespace PrileDor.Future.ServerRestapi.Restapi.BitMex
                 {
                     if (response == null)
                         throw;
-                    using (Stream errorSteam = response.GetResponseStream())
-                        using (StreamReader reader = new StreamReader(errorSteam))
+                    using (Stream errorStream = response.GetResponseStream())
+                        using (StreamReader reader = new StreamReader(errorStream))
                             return reader.ReadToEnd();
                 }
             }

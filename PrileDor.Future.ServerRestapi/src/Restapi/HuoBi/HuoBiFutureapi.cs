@@ -715,10 +715,9 @@ namespace PrileDor.Future.ServerRestapi.Restapi.HuoBi
             try
             {
 
-                string parameters = "";
                 // Only the four common parameters go into the signed query string. The business
                 // parameters are sent in the JSON body and are not part of the signature.
-                parameters = GetCommonParameters();
+                string parameters = GetCommonParameters();
                 parameters = UriEncodeParameterValue(parameters);
 
                 //获取签名

@@ -429,10 +429,8 @@ namespace PrileDor.Future.ServerRestapi.Restapi.OKEx
 
             try
             {
-                string body = "";
-
                 // The limit is fixed at 30. Null from or to values are left as empty values.
-                body = "status=" + status+ "&from=" + from+ "&to=" + to + "&limit=30";
+                string body = "status=" + status+ "&from=" + from+ "&to=" + to + "&limit=30";
 
                 // The query goes on the URL, so httpGet signs the path with it and sends it.
                 res = this.httpGet("/api/futures/v3/orders/"+ instrument_id + "?" + body, hs, hv, "", true);
@@ -635,8 +633,6 @@ namespace PrileDor.Future.ServerRestapi.Restapi.OKEx
                 , now.Millisecond
                 , DateTimeKind.Utc);
 
-            // Only strTime2 is returned. The "o" form would give seven fraction digits.
-            string strTime1 = utcTime.ToString("o", CultureInfo.InvariantCulture);
             string strTime2 = utcTime.ToString("yyyy-MM-dd'T'HH:mm:ss.fffK", CultureInfo.InvariantCulture);
 
             return strTime2;
@@ -658,7 +654,6 @@ namespace PrileDor.Future.ServerRestapi.Restapi.OKEx
                 , now.Millisecond
                 , DateTimeKind.Utc);
 
-            string strTime1 = utcTime.ToString("o", CultureInfo.InvariantCulture);
             string strTime2 = utcTime.ToString("yyyy-MM-dd'T'HH:mm:ss.fffK", CultureInfo.InvariantCulture);
 
             return strTime2;
